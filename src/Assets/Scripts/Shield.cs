@@ -1,0 +1,7 @@
+using DG.Tweening;
+using UnityEngine;
+
+public class Shield : MonoBehaviour
+{
+    public StickMan stickMan;
+}

@@ -1,0 +1,9 @@
+using Spine.Unity;
+using UnityEngine;
+
+[System.Serializable]
+public class SlotRegionPair
+{
+    [SpineSlot]
+    public string slot;
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class VipAccessEndAnimation : MonoBehaviour
+{
+    public void EndAnimation()
+    {
+    }
+}
