@@ -629,7 +629,7 @@ public class Manager : MonoBehaviour
             }
 
 
-            if (GameController.instance.modePlay == Mode.Campain)
+            if (GameController.instance.modePlay == Mode.PvE)
             {
                 if (GameController.instance.currentOutfit >= 0)
                 {
@@ -647,7 +647,7 @@ public class Manager : MonoBehaviour
                 player.transform.position = new Vector3(posX, posY, 0);
                 player.GetComponent<StickMan>().dirFire = DirectionFire.Right;
                 GameObject bow;
-                if (GameController.instance.modePlay == Mode.Campain)
+                if (GameController.instance.modePlay == Mode.PvE)
                 {
                     bow = Instantiate(bows[GameController.instance.currentBow], player.GetComponent<StickMan>().bowParent.transform);
                     if (isMove)
@@ -672,7 +672,7 @@ public class Manager : MonoBehaviour
                 player.transform.position = new Vector3(-posX, posY, 0);
                 player.transform.localScale = new Vector3(-1f, 1, 1);
                 GameObject bow;
-                if (GameController.instance.modePlay == Mode.Campain)
+                if (GameController.instance.modePlay == Mode.PvE)
                 {
                     bow = Instantiate(bows[GameController.instance.currentBow], player.GetComponent<StickMan>().bowParent.transform);
                     if (isMove)
@@ -749,7 +749,7 @@ public class Manager : MonoBehaviour
         isEndGame = false;
         isRevive = false;
         isSpawnBoss = false;
-        GameController.instance.modePlay = Mode.Endless;
+        GameController.instance.modePlay = Mode.PvE;
         GameController.instance.exp = 0;
 
 

@@ -297,7 +297,7 @@ public class BowScript : MonoBehaviour
 			}
             CaculateArmToLineBow();
 
-            if(GameController.instance.modePlay == ModePlay.Player1vsBot)
+            if(GameController.instance.modePlay == Mode.PvE)
             {
                 if(stickMan.isPlayer)
                 {
@@ -408,7 +408,7 @@ public class BowScript : MonoBehaviour
 			stickMan.armToBowParent.transform.rotation = Quaternion.AngleAxis(angleNew*Mathf.Rad2Deg, Vector3.forward);
 		}
         CaculateArmToLineBow();
-        if(GameController.instance.modePlay == ModePlay.Player1vsBot)
+        if(GameController.instance.modePlay == Mode.PvE)
         {
             if(stickMan.isPlayer)
             {

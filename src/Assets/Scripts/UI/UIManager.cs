@@ -673,7 +673,7 @@ public class UIManager : MonoBehaviour {
             newArrow.transform.localScale = Vector3.one;
         }
 
-        animBowSelectedBowStore.GetComponent<BowUIAnim>().OnStartMove();
+        animBowSelectedBowStore.GetComponent<SkeletonGraphicAnimtion>().OnStartMove();
 
         JalvenorCoiLamCCGiKoBiet.instance.OnStartShop();
     }
@@ -1986,7 +1986,7 @@ public class UIManager : MonoBehaviour {
         GameObject newArrow = Manager.instance.bows[accessoryUI.ID].GetComponent<BowScript>().arrowUI.Spawn(arrowParentSelectedBowStore);
         newArrow.transform.localScale = Vector3.one;
 
-        animBowSelectedBowStore.GetComponent<BowUIAnim>().OnStartMove();
+        animBowSelectedBowStore.GetComponent<SkeletonGraphicAnimtion>().OnStartMove();
 
         bowSelected = accessoryUI.ID;
         bowSelectedTxtBowStorePanel.text = accessoryUI.nameBow;
@@ -2998,7 +2998,7 @@ public class UIManager : MonoBehaviour {
                     newArrow.transform.localScale = Vector3.one;
                 }
 
-                animBowSelectedBowStore.GetComponent<BowUIAnim>().OnStartMove();
+                animBowSelectedBowStore.GetComponent<SkeletonGraphicAnimtion>().OnStartMove();
 
                 SetValueUpgradeBowSelectedBowStorePanel(GameController.instance.currentBow);
                 SetValueInfoBowSelecetedBowStorePanel(GameController.instance.currentBow, false);

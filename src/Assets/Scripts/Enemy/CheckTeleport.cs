@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class CheckTeleport : MonoBehaviour
+{
+    public BossController boss;
+}

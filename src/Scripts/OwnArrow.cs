@@ -1,0 +1,5 @@
+public enum OwnArrow
+{
+    Player,
+    Enemy
+}
