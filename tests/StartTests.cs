@@ -1,0 +1,44 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using Play;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class StartTests
+    {
+        [Fact]
+        public void FirstStartWritesTheDefaultsAndLoadsTheGameWhileTheBarFills()
+        {
+            Player.NewSave();
+            Application.systemLanguage = SystemLanguage.German;
+            Host.Reset();
+            Scenes.Register();
+            Host.LoadScene(0);
+            Image bar = Object.FindObjectOfType<LoadingManager>().loadingImg;
+            while (GameController.instance == null) Host.Frame();
+            Application.systemLanguage = SystemLanguage.English;
+            Assert.Equal(1f, bar.fillAmount);
+            Assert.Equal(new[] { 0 }, PlayerPrefsX.GetIntArray("BowUnlocked"));
+            Assert.Equal(1, PlayerPrefs.GetInt("Level"));
+            Assert.Equal(2, PlayerPrefs.GetInt("Language"));
+            Assert.Equal(-1, PlayerPrefs.GetInt("CurOutfit"));
+            Assert.Equal(5, PlayerPrefs.GetInt("TimeOfGift"));
+            Assert.Equal(0, ObscuredPrefs.GetInt("Gold"));
+        }
+
+        [Fact]
+        public void ASecondStartKeepsWhatWasSaved()
+        {
+            Player.Start();
+            PlayerPrefs.SetInt("Level", 7);
+            ObscuredPrefs.SetInt("Gold", 250);
+            Player.Restart();
+            Assert.Equal(7, PlayerPrefs.GetInt("Level"));
+            Assert.Equal(250, ObscuredPrefs.GetInt("Gold"));
+            Assert.Equal(7, GameController.instance.level);
+        }
+    }
+}
