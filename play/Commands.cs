@@ -80,7 +80,7 @@ namespace Play
         }
 
         public static IEnumerable<string> ActivePanels() =>
-            Canvases().SelectMany(c => c.transform.Cast<Transform>()).Where(t => t.gameObject.activeInHierarchy && t.childCount > 0).Select(t => t.name);
+            Canvases().SelectMany(c => c.transform.Cast<Transform>()).Where(t => t.gameObject.activeInHierarchy && t.name.EndsWith("Panel")).Select(t => t.name);
 
         static IEnumerable<Canvas> Canvases() => Host.Roots().Select(r => r.GetComponent<Canvas>()).Where(c => c != null && c.gameObject.activeInHierarchy);
 
@@ -103,7 +103,7 @@ namespace Play
             Image img = t.GetComponent<Image>();
             if (text != null && text.text.Length > 0) what = " \"" + text.text.Replace("\n", " ") + "\"";
             else if (img != null && img.type == Image.Type.Filled) what = " fill " + img.fillAmount.ToString("0.00", Inv);
-            if (what.Length == 0 && sub.Length == 0 && depth > 0) return;
+            if (what.Length == 0 && sub.Length == 0 && (depth > 0 || !t.name.EndsWith("Panel"))) return;
             sb.Append(new string(' ', depth * 2)).Append(t.name).Append(what).Append('\n').Append(sub);
         }
     }

@@ -29,6 +29,8 @@ namespace UnityEngine
         public static TextWriter Log = Console.Error;
         public static int Errors;
         public static bool PointerOverUI;
+        // Run by Build after the fill, before the objects wake: the host's last touches to the scene.
+        public static Action AfterFill;
         // Raised when a scene object's animation ends (the animation events the scene's Animators would raise).
         public static Action<Animator, string> AnimationEvent;
         internal static event Action TweenUpdate;
@@ -167,7 +169,10 @@ namespace UnityEngine
             finally { suspend--; }
             List<GameObject> made = all.Skip(start).ToList();
             suspend++;
-            foreach (GameObject g in made) foreach (Component c in g.components.ToArray()) if (IsScript(c.GetType())) Fill(c, g, 0);
+            foreach (GameObject g in made) foreach (Component c in g.components.ToArray()) if (IsScript(c.GetType())) Fill(c, g, g.transform.root.gameObject.isAsset ? 1 : 0);
+            Action after = AfterFill;
+            AfterFill = null;
+            after?.Invoke();
             suspend--;
             foreach (Behaviour b in all.Skip(start).SelectMany(g => g.components).OfType<Behaviour>().OrderBy(Order).ThenBy(b => b.id).ToList()) Wake(b);
         }
@@ -448,11 +453,14 @@ namespace UnityEngine
         // ---- the loader's fill of unset serialized fields ----
         static bool IsScript(Type t) => typeof(MonoBehaviour).IsAssignableFrom(t) && t.Assembly != typeof(Host).Assembly;
 
+        // Scene objects get a placeholder for each unset reference; prefabs (and placeholders) only empty values.
+        // Fields hidden from the inspector, and references to scripts with no object in the scene, are left unset.
         static void Fill(object o, GameObject owner, int depth)
         {
             foreach (FieldInfo f in SerializedFields(o.GetType()))
             {
                 if (f.GetValue(o) != null) continue;
+                if (typeof(Object).IsAssignableFrom(f.FieldType) && (depth > 0 || f.IsDefined(typeof(HideInInspector), false))) continue;
                 Type ft = f.FieldType;
                 object v = null;
                 if (ft == typeof(string)) v = "";
@@ -478,18 +486,12 @@ namespace UnityEngine
             }
             if (typeof(Component).IsAssignableFrom(ft))
             {
-                if (IsScript(ft))
-                {
-                    Component existing = SceneObjects().SelectMany(g => g.components).FirstOrDefault(ft.IsInstanceOfType);
-                    if (existing != null) return existing;
-                }
+                if (IsScript(ft)) return SceneObjects().SelectMany(g => g.components).FirstOrDefault(ft.IsInstanceOfType) as Component;
                 if (ft == typeof(Collider2D)) ft = typeof(BoxCollider2D);
                 if (ft.IsAbstract || ft == typeof(Component) || ft == typeof(Behaviour) || ft == typeof(MonoBehaviour)) return null;
                 GameObject c = Child(name, owner);
                 if (ft == typeof(Transform)) return c.transform;
-                Component comp = c.AddComponent(ft);
-                if (IsScript(ft) && depth < 1) Fill(comp, c, depth + 1);
-                return comp;
+                return c.AddComponent(ft);
             }
             if (ft.IsAbstract) return null;
             Object a = (Object)Activator.CreateInstance(ft);

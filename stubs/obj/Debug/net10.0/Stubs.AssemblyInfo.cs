@@ -13,7 +13,7 @@ using System.Reflection;
 [assembly: System.Reflection.AssemblyCompanyAttribute("Stubs")]
 [assembly: System.Reflection.AssemblyConfigurationAttribute("Debug")]
 [assembly: System.Reflection.AssemblyFileVersionAttribute("1.0.0.0")]
-[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+21107763a7cdbe8525c9ea21f45229ac4397ff78")]
+[assembly: System.Reflection.AssemblyInformationalVersionAttribute("1.0.0+a35c43b4eb23c68ee1081b62622a889ab35ec0ca")]
 [assembly: System.Reflection.AssemblyProductAttribute("Stubs")]
 [assembly: System.Reflection.AssemblyTitleAttribute("Stubs")]
 [assembly: System.Reflection.AssemblyVersionAttribute("1.0.0.0")]
