@@ -51,7 +51,13 @@ namespace Play
             Go("UpgradeManager", null, typeof(UpgradeManager));
             Go("JalvenorCoiLamCCGiKoBiet", null, typeof(JalvenorCoiLamCCGiKoBiet));
             Go("ShakeCamera", null, typeof(ShakeCamera)).GetComponent<ShakeCamera>().cam = cam.transform;
-            Go("BridgeController", null, typeof(BridgeController), typeof(AdmobController), typeof(AudienceNetworkController), typeof(UnityAdsController), typeof(VungleController));
+            BridgeController bridge = Go("BridgeController", null, typeof(BridgeController), typeof(AdmobController), typeof(AudienceNetworkController), typeof(UnityAdsController), typeof(VungleController)).GetComponent<BridgeController>();
+            bridge.adNetworks = AdNetworkOrder().Select(n => new AdNetworkIDs { network = n, appID = n + "-app", banner = n + "-banner", intersitial = n + "-interstitial", rewarded = n + "-rewarded", native = n + "-native" }).ToList();
+            bridge.consumableProducts = new[] { "coin700_099", "coin2250_299", "coin4500_499", "coin8000_999", "coin20000_1999", "health_15_199", "shield_15_199", "health_shield_15_299" };
+            bridge.nonConsumableProducts = new[] { "expert_package_499", "begineer_pack_299", "christmast_pack_999" };
+            bridge.storeURL = "https://play.google.com/store/apps/details?id=" + Application.identifier;
+            bridge.facebookURL = "https://www.facebook.com/stickman.archery";
+            bridge.instagramURL = "https://www.instagram.com/stickman.archery";
             Go("CrossPromotion", null, typeof(CrossPromotionController), typeof(CrossPromotionManager));
 
             GameObject world = Go("GameCanvas", null, typeof(Canvas));
@@ -126,6 +132,10 @@ namespace Play
 
             BuildUi(ui, lm, daily, bows, outfits);
         }
+
+        // The bridge's order of ad networks: the setting AD_NETWORKS ("Admob,AudienceNetwork,UnityAds,Vungle" when unset).
+        static string[] AdNetworkOrder() =>
+            (Environment.GetEnvironmentVariable("AD_NETWORKS") is string s && s.Length > 0 ? s : "Admob,AudienceNetwork,UnityAds,Vungle").Split(',');
 
         // A ScriptableObject asset: its JSON file shipped with the game, read as Unity's loader reads it.
         static T Data<T>() where T : ScriptableObject, new()
