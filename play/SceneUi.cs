@@ -136,8 +136,10 @@ namespace Play
             ui.animBoss = Ui("animBoss", level, typeof(Animator), typeof(AudioSource));
             Ui("bossBanner", ui.animBoss.transform);
             ui.animBoss.SetActive(false);
-            ui.animTutorial = Ui("animTutorial", level, typeof(Animator)).GetComponent<Animator>();
-            ui.animTutorial.gameObject.SetActive(false);
+            ui.animTutorial = Ui("animTutorial", level, typeof(Animator), typeof(UIEffect), typeof(TutorialHand)).GetComponent<Animator>();
+            TutorialHand hand = ui.animTutorial.GetComponent<TutorialHand>();
+            hand.from = new Vector3(-6, 0, 0);
+            hand.to = new Vector3(-12, -0.9f, 0);
             ui.tay0 = Ui("tay0", ui.animTutorial.transform);
             ui.tay1 = Ui("tay1", ui.animTutorial.transform);
             ui.tay0.SetActive(false);

@@ -47,15 +47,17 @@ namespace UnityEngine
         public static void Reset()
         {
             foreach (GameObject g in all.ToArray()) { g.destroyed = true; foreach (Component c in g.components) c.destroyed = true; }
-            all.Clear(); liveList.Clear(); running.Clear(); invokes.Clear(); destroys.Clear();
+            all.Clear(); liveList.Clear(); live = null; running.Clear(); invokes.Clear(); destroys.Clear();
             dirty = true; suspend = 0; pendingLoad = null; Errors = 0; PointerOverUI = false;
             TweenUpdate = null; SpineUpdate = null; DG.Tweening.DOTween.KillAll();
             Time.Reset(); Input.Clear(); PlayerPrefs.Load();
             Physics2D.Reset();
         }
 
-        internal static void Register(GameObject g) { all.Add(g); dirty = true; }
-        internal static IEnumerable<GameObject> Live() => all.Where(g => g.activeInHierarchy).ToList();
+        static List<GameObject> live;
+        internal static void Touch() => live = null;
+        internal static void Register(GameObject g) { all.Add(g); dirty = true; live = null; }
+        internal static List<GameObject> Live() => live ?? (live = all.Where(g => g.activeInHierarchy).ToList());
         internal static IEnumerable<GameObject> SceneObjects() => all.Where(g => !g.destroyed && !g.transform.root.gameObject.isAsset).ToList();
         public static IEnumerable<GameObject> Roots() => all.Where(g => !g.destroyed && !g.isAsset && g.transform.parent == null).ToList();
 
@@ -134,6 +136,7 @@ namespace UnityEngine
 
         internal static void ActiveChanged(GameObject g, bool was)
         {
+            live = null;
             if (suspend > 0 || g.activeInHierarchy == was) return;
             if (!was) ActivateTree(g);
             else foreach (GameObject d in Tree(g).ToList()) foreach (Component c in d.components.ToArray()) if (c is Behaviour b) Sleep(b, true);
@@ -330,6 +333,7 @@ namespace UnityEngine
                 foreach (GameObject d in tree) { d.destroyed = true; foreach (Component c in d.components) c.destroyed = true; }
                 g.transform.parentT?.children.Remove(g.transform);
                 dirty = true;
+                live = null;
             }
             else if (o is Transform t) DestroyNow(t.gameObject);
             else if (o is Component c)

@@ -52,7 +52,9 @@ namespace UnityEngine
         public static T[] FindObjectsOfType<T>() where T : Object
         {
             if (typeof(GameObject) == typeof(T)) return Host.Live().Cast<T>().ToArray();
-            return Host.Live().SelectMany(g => g.components).OfType<T>().ToArray();
+            var found = new List<T>();
+            foreach (GameObject g in Host.Live()) foreach (Component c in g.components) if (c is T t) found.Add(t);
+            return found.ToArray();
         }
     }
 
@@ -207,6 +209,7 @@ namespace UnityEngine
         {
             Vector3 pos = position, scale = lossyScale; Quaternion rot = rotation;
             bool was = gameObject.activeInHierarchy;
+            Host.Touch();
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);

@@ -92,14 +92,22 @@ namespace UnityEngine
         internal static void Step(float dt)
         {
             foreach (Rigidbody2D rb in Object.FindObjectsOfType<Rigidbody2D>()) rb.Step(dt);
-            List<Collider2D> cols = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated)).ToList();
+            var cols = new List<Collider2D>();
+            var bodies = new List<Rigidbody2D>();
+            foreach (Collider2D c in Object.FindObjectsOfType<Collider2D>())
+            {
+                Rigidbody2D rb = c.attachedRigidbody;
+                if (!c.enabled || rb != null && !rb.simulated) continue;
+                cols.Add(c);
+                bodies.Add(rb);
+            }
             var now = new HashSet<(Collider2D, Collider2D)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     Collider2D a = cols[i], b = cols[j];
                     if (!a.isTrigger && !b.isTrigger) continue;
-                    if (a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (ReferenceEquals(bodies[i], null) && ReferenceEquals(bodies[j], null)) continue;
                     if (!Overlap(a, b)) continue;
                     var key = a.id < b.id ? (a, b) : (b, a);
                     now.Add(key);
