@@ -39,16 +39,17 @@ namespace Game.Tests
 
         // A drag that sends the player's arrow to the target: full draw (force 6, speed 36), with the drop of
         // the arrow's gravity over the flight worked out as the enemies' own aim works it out.
-        public static string AimAt(Vector3 target)
+        public static string AimAt(Vector3 target) => AimAt(Manager.instance.player1, target);
+
+        public static string AimAt(PlayerController p, Vector3 target)
         {
-            PlayerController p = Manager.instance.player1;
             Vector3 from = p.bow.BowShaft.transform.position;
             float vx = 36, dt = Time.fixedDeltaTime, g = p.bow.Arrow.GetComponent<Arrow>().gravity;
             float dx = Mathf.Abs(target.x - from.x), n = dx / (vx * dt);
             float vy = (target.y - from.y + g * dt * dt * n * (n - 1) / 2) / (n * dt);
             Vector2 diff = new Vector2(-1, -vy / vx).normalized * 6.5f * 36;
             if (p.dirFire == DirectionFire.Left) diff.x = -diff.x;
-            float x0 = 640, y0 = 360;
+            float x0 = p.transform.position.x < 0 ? 320 : 960, y0 = 360;
             return string.Format(System.Globalization.CultureInfo.InvariantCulture, "drag {0} {1} {2} {3}", x0, y0, x0 + diff.x, y0 + diff.y);
         }
 

@@ -27,11 +27,15 @@ namespace UnityEngine
             velocity += mode == ForceMode2D.Impulse ? f / mass : f / mass * Time.fixedDeltaTime;
         }
         public void AddTorque(float t) { if (bodyType == RigidbodyType2D.Dynamic) angularVelocity += t / mass; }
-        public void MovePosition(Vector2 p) => position = p;
+        [System.NonSerialized] bool moved;
+        // The move takes the place of this step's motion, as Box2D's MovePosition does.
+        public void MovePosition(Vector2 p) { position = p; moved = true; }
         public void MoveRotation(float a) => rotation = a;
         internal void Step(float dt)
         {
-            if (!simulated || bodyType != RigidbodyType2D.Dynamic || !gameObject.activeInHierarchy) return;
+            bool skip = moved;
+            moved = false;
+            if (skip || !simulated || bodyType != RigidbodyType2D.Dynamic || !gameObject.activeInHierarchy) return;
             velocity += Physics2D.gravity * gravityScale * dt;
             if ((constraints & RigidbodyConstraints2D.FreezePositionX) != 0) velocity.x = 0;
             if ((constraints & RigidbodyConstraints2D.FreezePositionY) != 0) velocity.y = 0;
