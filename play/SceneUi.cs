@@ -48,6 +48,8 @@ namespace Play
             Scroll(bowStore, 5, new[] { 200, 400, 600, 800, 1000 });
             ui.bowParentSelectedBowStore = Ui("bowParentSelectedBowStore", bowStore.transform).transform;
             ui.arrowParentSelectedBowStore = Ui("arrowParentSelectedBowStore", bowStore.transform).transform;
+            Ui("selectedBow", ui.bowParentSelectedBowStore, typeof(Image));
+            Ui("selectedArrow", ui.arrowParentSelectedBowStore, typeof(Image));
             ui.animBowSelectedBowStore = SpineFigure("animBowSelectedBowStore", bowStore.transform).GetComponent<Animator>();
             Ui("infoObjBowStorePanel", bowStore.transform, typeof(InfoCharStoreUI)).SetActive(false);
             ui.infoObjBowStorePanel = bowStore.transform.Find("infoObjBowStorePanel").gameObject;
@@ -110,6 +112,7 @@ namespace Play
         {
             SuperScrollUI s = panel.GetComponent<SuperScrollUI>();
             Set(s, "sizeX", 1200);
+            Set(s, "isOutfit", panel.name == "outfitPanel");
             Set(s, "contentScroll", (RectTransform)panel.transform.GetChild(0));
             Many(s, "scrollHorizontal", pages, Ui("scrollHorizontal", panel.transform).transform, true, typeof(Image));
             s.valueAccessory = prices;
