@@ -157,10 +157,11 @@ namespace Play
         static void BuildUi(UIManager ui, LanguageManager lm, DailyBonusManager daily, GameObject[] bows, OutfitOfPlayer[] outfits)
         {
             string[] panels = { "takePhotoPanel", "settingPanel", "blackListPanel", "coinStorePanel", "completeBlackListPanel",
-                "modeCampainPanel", "endLoseModeCampainPanel", "endWinModeCampainPanel", "endgamePvPPanel", "EffectGoldGiftPanel",
+                "modeCampainPanel", "endLoseModeCampainPanel", "endWinModeCampainPanel", "endgamePvPPanel",
                 "starterPackPanel", "noelPackPanel", "upgradeBowPanel", "ratePanel", "watchAdsBonusPanel", "getVideoRewardPanel", "recompensePanel" };
             foreach (string p in panels) Panel(ui, p);
             GameObject main = Panel(ui, "mainPanel", true);
+            Panel(ui, "EffectGoldGiftPanel", false, typeof(EffectGoldGift));
             Panel(ui, "goldPanel", true, typeof(Text));
             Panel(ui, "getNewWeaponPanel", false, typeof(AudioSource));
             GameObject revive = Panel(ui, "revivePanel", false, typeof(ReviveController), typeof(AudioSource));
