@@ -36,4 +36,25 @@ namespace Play
             GetComponent<UIEffect>().EndTutorial();
         }
     }
+
+    // The completed black list: when its Animator's IsRun turns on, the clip plays and its end event calls
+    // UIEffect.EndCompleteBlackListAnim on the same object.
+    public class CompleteBlackListClip : MonoBehaviour
+    {
+        public float length = 1;
+        bool wasRunning;
+
+        void Update()
+        {
+            bool running = GetComponent<Animator>().GetBool("IsRun");
+            if (running && !wasRunning) StartCoroutine(End());
+            wasRunning = running;
+        }
+
+        IEnumerator End()
+        {
+            yield return new WaitForSeconds(length);
+            GetComponent<UIEffect>().EndCompleteBlackListAnim();
+        }
+    }
 }

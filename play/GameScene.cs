@@ -198,7 +198,8 @@ namespace Play
             Many(ui, "giftRewardedImg", 5, complete, false);
             Set(ui, "goldBonus", new[] { 100, 150, 200, 250 });
             Many(ui, "goldBonusTxt", 4, complete, true, typeof(Text));
-            ui.animCompleteBlackList = Ui("animCompleteBlackList", complete, typeof(Animator)).GetComponent<Animator>();
+            ui.bowCompleteBlackList = Ui("bowCompleteBlackList", complete);
+            ui.animCompleteBlackList = Ui("animCompleteBlackList", complete, typeof(Animator), typeof(UIEffect), typeof(CompleteBlackListClip)).GetComponent<Animator>();
 
             Many(ui, "cloudImg1", 2, main.transform, true, typeof(Image));
             Many(ui, "cloudImg2", 2, main.transform, true, typeof(Image));

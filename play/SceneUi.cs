@@ -151,11 +151,11 @@ namespace Play
             Transform row = Ui("Row", ui.contentBlackList.transform).transform;
             Ui("StickMan", row, typeof(AddOutfitStickMan)).GetComponent<AddOutfitStickMan>().skinPartsUI = new Image[0];
             Ui("BowParent", row);
-            Ui("Stamp", row).transform.localScale = Vector3.zero;
-            Ui("Stamp", row.GetChild(2));
+            Ui("StampParent", row);
+            Ui("Stamp", row.GetChild(2)).transform.localScale = Vector3.zero;
             Ui("Name", row, typeof(Text));
             BlackListUI blu = ui.contentBlackList.GetComponent<BlackListUI>();
-            Set(blu, "defeatRect", (RectTransform)row.GetChild(2));
+            Set(blu, "defeatRect", (RectTransform)row.GetChild(2).GetChild(0));
             Set(blu, "anim", Ui("anim", ui.contentBlackList.transform, typeof(Animator)).GetComponent<Animator>());
         }
 

@@ -1,0 +1,60 @@
+using System.Linq;
+using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class BlackListTests
+    {
+        [Fact]
+        public void TheListShowsTheBlocksBossesAndStampsTheBeatenOnes()
+        {
+            Player.StartPlayed(2);
+            Player.Do("press UIManager.PressedBlackListBtnMainPanel", "wait 3");
+            Transform rows = UIManager.instance.contentParentBlackList;
+            Assert.Equal(3, rows.childCount);
+            Assert.Equal(new[] { "Knight", "Viking", "Ninja" }, rows.Cast<Transform>().Select(r => r.GetChild(0).GetChild(3).GetComponent<UnityEngine.UI.Text>().text));
+            Assert.True(rows.GetChild(0).GetChild(0).GetChild(2).gameObject.activeSelf);
+            Assert.False(rows.GetChild(1).GetChild(0).GetChild(2).gameObject.activeSelf);
+        }
+
+        [Fact]
+        public void BeatingTheBlocksLastBossSpinsToAGiftAndDealsANewBlock()
+        {
+            Player.StartPlayed(3);
+            PlayerPrefs.SetInt("IsFirstGetGift", 1);
+            Player.Restart();
+            Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
+            Player.WinLevel();
+            int gold = GameController.instance.gold;
+            Player.Do("wait 4");
+            Assert.True(UIManager.instance.completeBlackListPanel.activeSelf);
+            Assert.Equal(4, PlayerPrefs.GetInt("StartLv"));
+            Assert.Equal(6, PlayerPrefs.GetInt("EndLv"));
+            Assert.Equal(new[] { 3, 4, 5 }, PlayerPrefsX.GetIntArray("OutfitBoss"));
+            Player.Do("wait 6");
+            Assert.True(UIManager.instance.tradeCompleteBlackList.activeSelf);
+            Player.Do("press UIManager.PressedNoTrade", "wait 3");
+            Assert.True(GameController.instance.gold > gold || UIManager.instance.getNewWeaponPanel.activeSelf);
+            Assert.True(UIManager.instance.backCompleteBlackList.activeSelf);
+            Player.Do("press UIManager.PressedBackBtnCompleteBlackListPanel");
+            Assert.False(UIManager.instance.completeBlackListPanel.activeSelf);
+            Assert.Equal(0, Host.Errors);
+        }
+
+        [Fact]
+        public void TheFirstRefreshIsFreeAndTheNextOnesCostARewardedAd()
+        {
+            Player.StartPlayed(4);
+            Player.Do("press UIManager.PressedRewardBlackListPanel", "wait 1", "press UIManager.PressedRefreshBtnCompleteBlackListPanel");
+            Assert.Equal(1, PlayerPrefs.GetInt("IsFreeRefresh"));
+            Assert.True(UIManager.instance.watchAdsRefreshCompleteBlackList.activeSelf);
+            Assert.Equal(0, PlayerPrefs.GetInt("WatchAds"));
+            Player.Do("press UIManager.PressedRefreshBtnCompleteBlackListPanel", "wait 0.1", "press UIManager.PressedClaimBtnCompleteBlackList", "wait 4",
+                "press UIManager.PressedNoTrade", "press UIManager.PressedSpinAgainCompleteBlackListPanel", "wait 0.1");
+            Assert.Equal(1, PlayerPrefs.GetInt("WatchAds"));
+            Assert.True(UIManager.instance.isRandomGift);
+        }
+    }
+}
