@@ -213,6 +213,12 @@ namespace Play
             { "iconDailyMission", "mainPanel" }, { "haveGiftMission", "mainPanel" }, { "skeletonGraphicGetGiftPanel", "GetGiftDailyMissionPanel" },
         };
 
+        // The on/off labels stand inside the switch each shows (index 0 is shown while the setting is on).
+        static readonly Dictionary<string, string> switches = new Dictionary<string, string>
+        {
+            { "onSound", "soundSettingPanel0" }, { "offSound", "soundSettingPanel1" }, { "onMusic", "musicSettingPanel0" }, { "offMusic", "musicSettingPanel1" },
+        };
+
         static void Arrange(UIManager ui, LanguageManager lm, DailyBonusManager daily)
         {
             var panels = new Dictionary<string, Transform>();
@@ -231,6 +237,7 @@ namespace Play
                 if (home != null && panels.TryGetValue(home, out Transform panel)) t.SetParent(panel, false);
                 if (t.name.StartsWith("progress") && t.GetComponent<Image>() != null) t.GetComponent<Image>().type = Image.Type.Filled;
             }
+            foreach (var kv in switches) panels["settingPanel"].Find(kv.Key).SetParent(panels["settingPanel"].Find(kv.Value), false);
         }
     }
 }
