@@ -210,6 +210,7 @@ namespace Play
             ui.colorLevelHp = Enumerable.Range(0, 8).Select(i => new Color(1, 1 - i / 8f, 0)).ToArray();
             Many(ui, "soundSettingPanel", 2, ui.settingPanel.transform, false);
             Many(ui, "musicSettingPanel", 2, ui.settingPanel.transform, false);
+            NoelGifts(main.transform);
             StoreItems(ui, bows);
             Transform outfitStore = ui.outfitPanel.transform, bowStore = ui.bowStorePanel.transform;
             Many(ui, "progressDamageOutfitStore", 10, Ui("progressDamageOutfitStore", outfitStore).transform, true, typeof(Image));

@@ -124,6 +124,31 @@ namespace Play
             Set(s, "infoObj", Ui("infoObj", panel.transform));
         }
 
+        // The Noel gifts: three timed gifts on the home screen, and a gift that falls in a level.
+        static void NoelGifts(Transform main)
+        {
+            NoelManager noel = Go("NoelManager", null, typeof(NoelManager)).GetComponent<NoelManager>();
+            int[] minutes = { 5, 10, 20 };
+            for (int i = 1; i <= 3; i++)
+            {
+                Transform gift = Ui("noelGift" + i, main).transform;
+                Set(noel, "giftAnim" + i, Ui("giftAnim" + i, gift, typeof(Spine.Unity.SkeletonGraphic)).GetComponent<Spine.Unity.SkeletonGraphic>());
+                Set(noel, "timeGiftTxt" + i, Ui("timeGiftTxt" + i, gift, typeof(Text)).GetComponent<Text>());
+                Set(noel, "giftTxt" + i, Ui("giftTxt" + i, gift, typeof(Text)).GetComponent<Text>());
+                Set(noel, "timeGift" + i, minutes[i - 1]);
+            }
+            noel.minX = Go("giftMinX", noel.transform).transform;
+            noel.minX.position = new Vector3(-4, 8, 0);
+            noel.maxX = Go("giftMaxX", noel.transform).transform;
+            noel.maxX.position = new Vector3(4, 8, 0);
+            noel.giftNoelPrefab = Host.Asset(Go("GiftNoel", null, typeof(GiftNoel), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(SpriteRenderer)));
+            noel.giftNoelPrefab.tag = "Gift";
+            noel.giftNoelPrefab.GetComponent<BoxCollider2D>().isTrigger = true;
+            noel.giftNoelPrefab.GetComponent<BoxCollider2D>().size = new Vector2(1.5f, 1.5f);
+            noel.giftNoelPrefab.GetComponent<Rigidbody2D>().gravityScale = 0.5f;
+            noel.prefabEffectGift = Effect("GiftExplosion");
+        }
+
         static void CharacterUi(UIManager ui)
         {
             Transform level = ui.modeCampainPanel.transform;

@@ -19,7 +19,7 @@ public class GiftNoel : MonoBehaviour
         isOnGround = false;
         Rigidbody2D rigid = GetComponent<Rigidbody2D>();
         rigid.velocity = Vector2.zero;
-        rigid.simulated = true;
+        rigid.bodyType = RigidbodyType2D.Dynamic;
     }
 
     public void OnGiftExplosion()
@@ -40,7 +40,8 @@ public class GiftNoel : MonoBehaviour
         if (!isOnGround && collision.CompareTag("Ground"))
         {
             isOnGround = true;
-            GetComponent<Rigidbody2D>().simulated = false;
+            GetComponent<Rigidbody2D>().velocity = Vector2.zero;
+            GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             NoelManager.instance.OnGiftOnGround();
             StartCoroutine(Disappear());
         }
