@@ -103,6 +103,8 @@ namespace Play
             Image img = t.GetComponent<Image>();
             if (text != null && text.text.Length > 0) what = " \"" + text.text.Replace("\n", " ") + "\"";
             else if (img != null && img.type == Image.Type.Filled) what = " fill " + img.fillAmount.ToString("0.00", Inv);
+            else if (img != null && img.sprite != null)
+                what = " [" + (string.IsNullOrEmpty(img.sprite.name) ? "image " + img.sprite.texture?.width + "x" + img.sprite.texture?.height : img.sprite.name) + "]";
             if (what.Length == 0 && sub.Length == 0 && (depth > 0 || !t.name.EndsWith("Panel"))) return;
             sb.Append(new string(' ', depth * 2)).Append(t.name).Append(what).Append('\n').Append(sub);
         }

@@ -58,7 +58,11 @@ namespace Play
             bridge.storeURL = "https://play.google.com/store/apps/details?id=" + Application.identifier;
             bridge.facebookURL = "https://www.facebook.com/stickman.archery";
             bridge.instagramURL = "https://www.instagram.com/stickman.archery";
-            Go("CrossPromotion", null, typeof(CrossPromotionController), typeof(CrossPromotionManager));
+            CrossPromotionController promotion = Go("CrossPromotion", null, typeof(CrossPromotionController), typeof(CrossPromotionManager),
+                typeof(LormeTix.CrossPromotion.Controller), typeof(LormeTix.CrossPromotion.Loader)).GetComponent<CrossPromotionController>();
+            promotion.EnableCrossPromotion = true;
+            promotion.EnableIconOnMenu = 1;
+            promotion.EnableBannerOnSetting = 1;
 
             GameObject world = Go("GameCanvas", null, typeof(Canvas));
             world.transform.localScale = Vector3.one;
@@ -131,6 +135,12 @@ namespace Play
             daily.scriptableObjectWeekMission = Data<ScriptableObjectWeekMission>();
 
             BuildUi(ui, lm, daily, bows, outfits);
+            CrossPromotionManager spots = promotion.GetComponent<CrossPromotionManager>();
+            spots.sprIconMainPanel = Spot("sprIconMainPanel", ui.mainPanel.transform);
+            spots.sprIconRevive = Spot("sprIconRevive", ui.revivePanel.transform);
+            spots.sprIconLoseGame = Spot("sprIconLoseGame", ui.endLoseModeCampainPanel.transform);
+            spots.sprBannerLoseGame = Spot("sprBannerLoseGame", ui.endLoseModeCampainPanel.transform);
+            spots.sprIconWinGame = Spot("sprIconWinGame", ui.endWinModeCampainPanel.transform);
         }
 
         // The bridge's order of ad networks: the setting AD_NETWORKS ("Admob,AudienceNetwork,UnityAds,Vungle" when unset).
@@ -145,6 +155,9 @@ namespace Play
             JsonUtility.FromJsonOverwrite(new StreamReader(s).ReadToEnd(), asset);
             return asset;
         }
+
+        // A cross-promotion spot: an image in a frame that is shown while something has loaded into it.
+        static Image Spot(string name, Transform panel) => Ui(name, Ui(name + "Frame", panel).transform, typeof(Image)).GetComponent<Image>();
 
         static GameObject Panel(UIManager ui, string field, bool active = false, params Type[] components)
         {

@@ -1,11 +1,22 @@
 // The start: plays Unity's part. It registers the scenes, loads scene 0 and reads typed commands, one a line.
 using System;
+using System.IO;
 using UnityEngine;
 
 namespace Play
 {
     public static class Program
     {
+        // The cross-promotion server can't be had: its address is served from the data in stubs/promotion.
+        const string PromotionHost = "https://cdn.example/promotion/";
+
+        static string PromotionData()
+        {
+            for (DirectoryInfo d = new DirectoryInfo(AppContext.BaseDirectory); d != null; d = d.Parent)
+                if (Directory.Exists(Path.Combine(d.FullName, "stubs", "promotion"))) return Path.Combine(d.FullName, "stubs", "promotion");
+            return "stubs/promotion";
+        }
+
         public static void Main(string[] args)
         {
             Start();
@@ -23,6 +34,8 @@ namespace Play
         // A fresh player: scene 0 loads scene 1, whose objects then start.
         public static void Start()
         {
+            if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("WWW_MAP")))
+                Environment.SetEnvironmentVariable("WWW_MAP", PromotionHost + "=" + PromotionData());
             Host.Reset();
             Scenes.Register();
             Host.LoadScene(0);

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+using LormeTix.CrossPromotion;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -16,6 +18,14 @@ public class CrossPromotionController : MonoBehaviour
             instance = this;
         }
     }
+
+    private void Start()
+    {
+        if (EnableCrossPromotion)
+        {
+            Controller.instance.Init(Application.identifier);
+        }
+    }
 }
 
 public class CrossPromotionManager : MonoBehaviour
@@ -28,6 +38,9 @@ public class CrossPromotionManager : MonoBehaviour
     public Image sprIconWinGame;
     public Image sprBannerLoseGame;
 
+    private List<Image> icons = new List<Image>();
+    private List<Image> banners = new List<Image>();
+
     private void Awake()
     {
         if (instance == null)
@@ -36,13 +49,37 @@ public class CrossPromotionManager : MonoBehaviour
         }
     }
 
+    private void Start()
+    {
+        Controller.instance.iconReady.AddListener(() => icons.ForEach(ShowIcon));
+        Controller.instance.bannerReady.AddListener(() => banners.ForEach(ShowBanner));
+    }
+
     public void ShowIcon(Image icon)
     {
-        icon.transform.parent.gameObject.SetActive(false);
+        if (!icons.Contains(icon))
+            icons.Add(icon);
+        Show(icon, Controller.instance.GetIcon());
     }
 
     public void ShowBanner(Image banner)
     {
-        banner.transform.parent.gameObject.SetActive(false);
+        if (!banners.Contains(banner))
+            banners.Add(banner);
+        Show(banner, Controller.instance.GetBanner());
+    }
+
+    public void PressedPromotion()
+    {
+        Application.OpenURL(Controller.instance.GetStoreURL());
+    }
+
+    private void Show(Image spot, Texture2D texture)
+    {
+        if (texture != null)
+        {
+            spot.sprite = Sprite.Create(texture, new Rect(0, 0, texture.width, texture.height), new Vector2(0.5f, 0.5f));
+        }
+        spot.transform.parent.gameObject.SetActive(texture != null);
     }
 }
