@@ -6,6 +6,7 @@ using System.Linq;
 using System.Reflection;
 using System.Text;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 namespace Play
@@ -64,20 +65,31 @@ namespace Play
         }
 
         // One finger: down at (x0, y0), moved to (x1, y1) over a few frames, up.
+        // The event system's part: the finger goes to the active pointer handlers, and a drag scrolls the active scroll views.
         public static void Drag(float x0, float y0, float x1, float y1)
         {
             const int steps = 10;
+            Vector2 step = new Vector2(x1 - x0, y1 - y0) / steps;
             Input.SetTouches(new Touch { phase = TouchPhase.Began, position = new Vector2(x0, y0) });
+            foreach (IPointerDownHandler h in Active<IPointerDownHandler>()) h.OnPointerDown(new PointerEventData(EventSystem.current) { position = new Vector2(x0, y0) });
             Host.Frame();
             for (int i = 1; i <= steps; i++)
             {
-                Vector2 p = new Vector2(x0 + (x1 - x0) * i / steps, y0 + (y1 - y0) * i / steps);
-                Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = p, deltaPosition = new Vector2(x1 - x0, y1 - y0) / steps });
+                Vector2 p = new Vector2(x0, y0) + step * i;
+                Input.SetTouches(new Touch { phase = TouchPhase.Moved, position = p, deltaPosition = step });
+                foreach (ScrollRect s in Active<ScrollRect>().Where(s => s.enabled && s.content != null))
+                {
+                    s.content.anchoredPosition += new Vector2(s.horizontal ? step.x : 0, s.vertical ? step.y : 0);
+                    s.onValueChanged.Invoke(s.content.anchoredPosition);
+                }
                 Host.Frame();
             }
             Input.SetTouches(new Touch { phase = TouchPhase.Ended, position = new Vector2(x1, y1) });
+            foreach (IPointerUpHandler h in Active<IPointerUpHandler>()) h.OnPointerUp(new PointerEventData(EventSystem.current) { position = new Vector2(x1, y1) });
             Host.Frame();
         }
+
+        static List<T> Active<T>() => Host.Roots().SelectMany(r => r.GetComponentsInChildren<T>()).ToList();
 
         public static IEnumerable<string> ActivePanels() =>
             Canvases().SelectMany(c => c.transform.Cast<Transform>()).Where(t => t.gameObject.activeInHierarchy && t.name.EndsWith("Panel")).Select(t => t.name);

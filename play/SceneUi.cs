@@ -121,6 +121,8 @@ namespace Play
             s.randomSpin = Ui("randomSpin", panel.transform, typeof(Image), typeof(TweenUI));
             s.randomSpin.SetActive(false);
             s.scroll = panel.AddComponent<ScrollRect>();
+            s.scroll.content = (RectTransform)panel.transform.GetChild(0);
+            s.scroll.onValueChanged.AddListener(v => s.OnValueScrollChanged());
             Set(s, "infoObj", Ui("infoObj", panel.transform));
         }
 

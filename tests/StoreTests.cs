@@ -31,6 +31,18 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void DraggingTheStoreTurnsToTheNextPageWhoseBowsCostMore()
+        {
+            StartWith(1000);
+            Player.Do("press UIManager.PressedBowStoreBtnMainPanel", "drag 900 360 600 360", "wait 1");
+            Assert.Equal(-1200, UIManager.instance.contentBowStorePanel.GetComponent<RectTransform>().anchoredPosition.x, 1);
+            Player.Do("press SuperScrollUI.PressedUnlockBowBtn", "wait 5");
+            int bought = UIManager.instance.bowUnlockeds.Last();
+            Assert.InRange(bought, 6, 11);
+            Assert.Equal(600, ObscuredPrefs.GetInt("Gold"));
+        }
+
+        [Fact]
         public void TooLittleGoldBuysNothing()
         {
             StartWith(150);

@@ -84,7 +84,7 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 
 namespace Facebook.Unity
 {
-    public static class FB { public static bool IsInitialized => false; }
+    public static class FB { }
 }
 
 namespace Stores
