@@ -227,9 +227,9 @@ namespace Play
                 oc.outfitUI = Host.Asset(Ui("OutfitUI" + i, null, typeof(Image)));
                 GameObject helmet = Go("Helmet", o.transform, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(Helmet), typeof(BoxCollider2D));
                 helmet.tag = "Helmet";
-                helmet.transform.localPosition = new Vector3(0, 5.1f, 0);
+                helmet.transform.localPosition = new Vector3(0, 5.3f, 0);
                 helmet.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
-                helmet.GetComponent<BoxCollider2D>().size = new Vector2(1.4f, 0.6f);
+                helmet.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.8f);
                 helmet.GetComponent<Helmet>().countBlockArrow = i % 3;
                 GameObject armour = Go("Armour", o.transform, typeof(SpriteRenderer));
                 armour.transform.localPosition = new Vector3(0, 2.5f, 0);

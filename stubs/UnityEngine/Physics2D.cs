@@ -106,6 +106,7 @@ namespace UnityEngine
                 bodies.Add(rb);
             }
             var now = new HashSet<(Collider2D, Collider2D)>();
+            var entered = new List<(Collider2D a, Collider2D b)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
@@ -115,11 +116,16 @@ namespace UnityEngine
                     if (!Overlap(a, b)) continue;
                     var key = a.id < b.id ? (a, b) : (b, a);
                     now.Add(key);
-                    if (touching.Contains(key)) continue;
-                    Host.Send(a.gameObject, "OnTriggerEnter2D", b);
-                    if (!b.destroyed && !a.destroyed) Host.Send(b.gameObject, "OnTriggerEnter2D", a);
+                    if (!touching.Contains(key)) entered.Add((a, b));
                 }
             touching = now;
+            // Within one step, the nearer of two colliders is the one touched first.
+            foreach (var (a, b) in entered.OrderBy(p => (p.a.Center - p.b.Center).sqrMagnitude))
+            {
+                if (a.destroyed || b.destroyed) continue;
+                Host.Send(a.gameObject, "OnTriggerEnter2D", b);
+                if (!b.destroyed && !a.destroyed) Host.Send(b.gameObject, "OnTriggerEnter2D", a);
+            }
         }
 
         public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask)
