@@ -14,11 +14,19 @@ namespace Game.Tests
             Assert.Equal("+70", UIManager.instance.goldAddEffectGoldGift.text);
         }
 
-        [Fact]
-        public void AnInterstitialStartsTheLevelWhenItCloses()
+        [Theory]
+        [InlineData(0, true)]
+        [InlineData(1, false)]
+        public void TheLevelStartsWhenTheInterstitialClosesAndAVipPlayerSeesNone(int vip, bool shown)
         {
-            Player.Start();
+            Player.StartPlayed();
+            PlayerPrefs.SetInt("IsVipAccess", vip);
+            Player.Restart();
+            var said = new System.IO.StringWriter();
+            Application.Out = said;
             Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 0.1");
+            Application.Out = System.Console.Out;
+            Assert.Equal(shown, said.ToString().Contains("ad: admob interstitial"));
             Assert.Equal(StateGame.RunningGame, GameController.instance.stateGame);
             Assert.NotNull(Manager.instance.player1);
         }

@@ -17,6 +17,7 @@ namespace Game.Tests
             string dir = Path.Combine(Path.GetTempPath(), "stickman-tests", Guid.NewGuid().ToString("N"));
             Directory.CreateDirectory(dir);
             Environment.SetEnvironmentVariable("STICKMAN_DATA", dir);
+            Application.systemLanguage = SystemLanguage.English;
             return dir;
         }
 

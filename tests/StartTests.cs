@@ -19,7 +19,6 @@ namespace Game.Tests
             Host.LoadScene(0);
             Image bar = Object.FindObjectOfType<LoadingManager>().loadingImg;
             while (GameController.instance == null) Host.Frame();
-            Application.systemLanguage = SystemLanguage.English;
             Assert.Equal(1f, bar.fillAmount);
             Assert.Equal(new[] { 0 }, PlayerPrefsX.GetIntArray("BowUnlocked"));
             Assert.Equal(1, PlayerPrefs.GetInt("Level"));
