@@ -58,6 +58,7 @@ namespace Game.Tests
             StartWith(0, "0,0,0,0");
             Player.Do("press UIManager.PressedBowStoreBtnMainPanel");
             Assert.Equal("3/3", UIManager.instance.pieceBowBowStore.text);
+            Assert.Equal(1 / 25f, UIManager.instance.progressDmgBowStore.fillAmount, 3);
             Player.Do("press UIManager.PressedUpgraBowBowStore");
             Assert.Equal(1, PlayerPrefsX.GetIntArray("BowLevel")[0]);
             Assert.Equal(new[] { 0 }, PlayerPrefsX.GetIntArray("BowUnlocked"));

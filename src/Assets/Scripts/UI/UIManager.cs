@@ -659,7 +659,7 @@ public class UIManager : MonoBehaviour {
         {
             dmg += UpgradeManager.instance.bowLevel[GameController.instance.currentBow] * 0.3f * dmg;
         }
-        progressDmgOutfit.fillAmount = dmg / 25;
+        progressDmgBowStore.fillAmount = dmg / 25;
 
         SetValueUpgradeBowSelectedBowStorePanel(GameController.instance.currentBow);
         if (bowParentSelectedBowStore.childCount > 0)
