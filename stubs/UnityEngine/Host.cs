@@ -31,8 +31,6 @@ namespace UnityEngine
         public static bool PointerOverUI;
         // Run by Build after the fill, before the objects wake: the host's last touches to the scene.
         public static Action AfterFill;
-        // Raised when a scene object's animation ends (the animation events the scene's Animators would raise).
-        public static Action<Animator, string> AnimationEvent;
         internal static event Action TweenUpdate;
         internal static event Action<float> SpineUpdate;
 
