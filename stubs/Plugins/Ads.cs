@@ -21,7 +21,6 @@ namespace GoogleMobileAds.Api
         public BannerView(string id, AdSize size, AdPosition pos) { this.id = id; }
         public void LoadAd(AdRequest r) => OnAdLoaded?.Invoke(this, EventArgs.Empty);
         public void Show() => Application.Out.WriteLine("ad: admob banner " + id);
-        public void Hide() { }
     }
 
     public class InterstitialAd

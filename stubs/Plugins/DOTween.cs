@@ -23,7 +23,6 @@ namespace DG.Tweening
         internal Action<float> apply;
         internal TweenCallback onComplete, onUpdate, onStart;
         internal bool killed, started;
-        public bool IsActive() => !killed;
         public void Kill(bool complete = false) { if (killed) return; if (complete) { apply?.Invoke(1); onComplete?.Invoke(); } killed = true; }
         public void Play() { }
         public void Pause() { }
@@ -96,18 +95,14 @@ namespace DG.Tweening
         public static Tweener DOScale(this Transform tr, Vector3 to, float d) { Vector3 from = tr.localScale; return DOTween.To(tr, t => tr.localScale = Lerp(from, to, t), d); }
         public static Tweener DOScale(this Transform tr, float to, float d) => tr.DOScale(Vector3.one * to, d);
         public static Tweener DOMove(this Transform tr, Vector3 to, float d) { Vector3 from = tr.position; return DOTween.To(tr, t => tr.position = Lerp(from, to, t), d); }
-        public static Tweener DOMoveX(this Transform tr, float to, float d) { float from = tr.position.x; return DOTween.To(tr, t => { Vector3 p = tr.position; p.x = from + (to - from) * t; tr.position = p; }, d); }
         public static Tweener DOMoveY(this Transform tr, float to, float d) { float from = tr.position.y; return DOTween.To(tr, t => { Vector3 p = tr.position; p.y = from + (to - from) * t; tr.position = p; }, d); }
-        public static Tweener DOLocalMove(this Transform tr, Vector3 to, float d) { Vector3 from = tr.localPosition; return DOTween.To(tr, t => tr.localPosition = Lerp(from, to, t), d); }
         public static Tweener DOLocalMoveX(this Transform tr, float to, float d) { float from = tr.localPosition.x; return DOTween.To(tr, t => { Vector3 p = tr.localPosition; p.x = from + (to - from) * t; tr.localPosition = p; }, d); }
-        public static Tweener DOLocalMoveY(this Transform tr, float to, float d) { float from = tr.localPosition.y; return DOTween.To(tr, t => { Vector3 p = tr.localPosition; p.y = from + (to - from) * t; tr.localPosition = p; }, d); }
         public static Tweener DOLocalRotate(this Transform tr, Vector3 to, float d, RotateMode mode = RotateMode.Fast)
         {
             Vector3 from = tr.localEulerAngles;
             if (mode == RotateMode.FastBeyond360) return DOTween.To(tr, t => tr.localRotation = Quaternion.Euler(Lerp(from, from + to, t)), d);
             return DOTween.To(tr, t => tr.localRotation = Quaternion.Euler(Lerp(from, to, t)), d);
         }
-        public static Tweener DORotate(this Transform tr, Vector3 to, float d, RotateMode mode = RotateMode.Fast) { Vector3 from = tr.eulerAngles; return DOTween.To(tr, t => tr.rotation = Quaternion.Euler(Lerp(from, to, t)), d); }
         public static Tweener DOLocalJump(this Transform tr, Vector3 to, float power, int jumps, float d, bool snapping = false)
         {
             Vector3 from = tr.localPosition;
@@ -117,7 +112,6 @@ namespace DG.Tweening
         public static Tweener DOAnchorPos3D(this RectTransform tr, Vector3 to, float d) { Vector3 from = tr.anchoredPosition3D; return DOTween.To(tr, t => tr.anchoredPosition3D = Lerp(from, to, t), d); }
         public static Tweener DOColor(this Graphic g, Color to, float d) { Color from = g.color; return DOTween.To(g, t => g.color = new Color(from.r + (to.r - from.r) * t, from.g + (to.g - from.g) * t, from.b + (to.b - from.b) * t, from.a + (to.a - from.a) * t), d); }
         public static Tweener DOColor(this SpriteRenderer g, Color to, float d) { Color from = g.color; return DOTween.To(g, t => g.color = Color.Lerp(from, to, t), d); }
-        public static Tweener DOFade(this Graphic g, float to, float d) { float from = g.color.a; return DOTween.To(g, t => { Color c = g.color; c.a = from + (to - from) * t; g.color = c; }, d); }
         public static int DOKill(this Component c, bool complete = false) => DOTween.Kill(c, complete);
     }
 }

@@ -15,7 +15,6 @@ namespace UnityEngine.Purchasing
     public class Product
     {
         public ProductDefinition definition;
-        public bool availableToPurchase = true;
         public bool hasReceipt;
     }
     public class ProductCollection

@@ -17,7 +17,6 @@ namespace SimpleJSON
         public string Value => element.ValueKind == JsonValueKind.String ? element.GetString() : element.ValueKind == JsonValueKind.Undefined || element.ValueKind == JsonValueKind.Null ? "" : element.GetRawText();
         public int AsInt => int.TryParse(Value, out int i) ? i : (int)AsFloat;
         public float AsFloat => float.TryParse(Value, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out float f) ? f : 0;
-        public bool AsBool => Value == "true" || AsInt != 0;
         public IEnumerator GetEnumerator()
         {
             if (element.ValueKind == JsonValueKind.Array) return element.EnumerateArray().Select(Wrap).GetEnumerator();

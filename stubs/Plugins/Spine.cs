@@ -39,7 +39,6 @@ namespace Spine
             queued[track].Enqueue(e);
             return e;
         }
-        public void ClearTracks() { current.Clear(); queued.Clear(); }
 
         public void Update(float dt)
         {
@@ -65,7 +64,6 @@ namespace Spine
         public void SetSkin(string name) => Skin = new Skin(name);
         public void SetSkin(Skin skin) => Skin = skin;
         public void SetSlotsToSetupPose() => Attachments.Clear();
-        public void SetToSetupPose() => Attachments.Clear();
         public void SetAttachment(string slot, string attachment) => Attachments[slot ?? ""] = attachment;
     }
 }
@@ -80,12 +78,9 @@ namespace Spine.Unity
     {
         [NonSerialized] Spine.AnimationState state0;
         [NonSerialized] Spine.Skeleton skeleton0;
-        public string startingAnimation = "";
-        public bool startingLoop;
         public Spine.AnimationState AnimationState => state0 ?? (state0 = Start());
         public Spine.AnimationState state => AnimationState;
         public Spine.Skeleton Skeleton => skeleton0 ?? (skeleton0 = new Spine.Skeleton());
-        public Spine.Skeleton skeleton => Skeleton;
         public void Initialize(bool overwrite) { }
         public void LateUpdate() { }
         Spine.AnimationState Start()

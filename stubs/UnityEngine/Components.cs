@@ -8,21 +8,19 @@ namespace UnityEngine
     {
         public Vector3 center, size;
         public Bounds(Vector3 c, Vector3 s) { center = c; size = s; }
-        public Vector3 extents => size / 2;
     }
 
     public class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
-        public float volume = 1, pitch = 1, time;
+        public bool loop, mute;
+        public float time;
         [System.NonSerialized] public bool isPlaying;
         [System.NonSerialized] public int playCount;
         public void Play() { isPlaying = true; playCount++; }
         public void PlayOneShot(AudioClip c, float v = 1) { playCount++; }
         public void Stop() { isPlaying = false; }
         public void Pause() { isPlaying = false; }
-        public void UnPause() { isPlaying = true; }
     }
 
     public class ParticleSystem : Component
@@ -56,13 +54,9 @@ namespace UnityEngine
         public void SetBool(string n, bool v) => parameters[n] = v;
         public bool GetBool(string n) => parameters.TryGetValue(n, out object v) && v is bool b && b;
         public void SetFloat(string n, float v) => parameters[n] = v;
-        public void SetInteger(string n, int v) => parameters[n] = v;
-        public void SetTrigger(string n) => parameters[n] = true;
-        public void ResetTrigger(string n) => parameters.Remove(n);
         public void Play(string s) { state = s; }
         public void Play(string s, int layer, float t) { state = s; }
         public void Play(int hash, int layer, float t) { state = hash.ToString(); }
-        public void Rebind() { }
     }
 
     public class Renderer : Component
@@ -78,7 +72,6 @@ namespace UnityEngine
     {
         public Sprite sprite;
         public Color color = Color.white;
-        public bool flipX, flipY;
     }
 
     public class MeshRenderer : Renderer { }
@@ -91,15 +84,11 @@ namespace UnityEngine
         public bool useWorldSpace = true;
         public int positionCount { get => points.Length; set => System.Array.Resize(ref points, value); }
         public void SetPosition(int i, Vector3 p) => points[i] = p;
-        public Vector3 GetPosition(int i) => points[i];
-        public void SetPositions(Vector3[] ps) { positionCount = ps.Length; ps.CopyTo(points, 0); }
-        public void SetVertexCount(int n) => positionCount = n;
     }
 
     public class TrailRenderer : Renderer
     {
         public float time = 1, startWidth = 0.1f, endWidth;
-        public bool emitting = true;
         [System.NonSerialized] public int clearCount;
         public void Clear() { clearCount++; }
     }

@@ -16,7 +16,6 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Class)] public class RequireComponent : Attribute { public RequireComponent(Type t) { } }
     [AttributeUsage(AttributeTargets.Class)] public class DisallowMultipleComponent : Attribute { }
     [AttributeUsage(AttributeTargets.Class)] public class ExecuteInEditMode : Attribute { }
-    [AttributeUsage(AttributeTargets.Class)] public class CreateAssetMenuAttribute : Attribute { public string fileName, menuName; public int order; }
 
     public class Object
     {
@@ -25,7 +24,6 @@ namespace UnityEngine
         [NonSerialized] static int nextId;
         [NonSerialized] internal readonly int id = ++nextId;
         public virtual string name { get => objName; set => objName = value; }
-        public int GetInstanceID() => id;
         public static bool operator ==(Object a, Object b) { bool an = IsNull(a), bn = IsNull(b); return an || bn ? an && bn : ReferenceEquals(a, b); }
         public static bool operator !=(Object a, Object b) => !(a == b);
         public static implicit operator bool(Object o) => !IsNull(o);
@@ -42,7 +40,6 @@ namespace UnityEngine
         public static Object Instantiate(Object original) => Host.Clone(original, null, false, null, null);
         public static void Destroy(Object o) => Host.Destroy(o, 0);
         public static void Destroy(Object o, float t) => Host.Destroy(o, t);
-        public static void DestroyImmediate(Object o) => Host.DestroyNow(o);
         public static void DontDestroyOnLoad(Object o)
         {
             GameObject go = o as GameObject ?? (o as Component)?.gameObject;
@@ -126,10 +123,6 @@ namespace UnityEngine
             }
             return default(T);
         }
-        public static GameObject Find(string name) => Host.Live().FirstOrDefault(g => g.name == name);
-        public static GameObject FindGameObjectWithTag(string tag) => Host.Live().FirstOrDefault(g => g.tag == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.Live().Where(g => g.tag == tag).ToArray();
     }
 
     public class Component : Object
@@ -169,7 +162,6 @@ namespace UnityEngine
         public void StopCoroutine(string method) => Host.StopCoroutine(this, null, null, method);
         public void StopAllCoroutines() => Host.StopCoroutine(this, null, null, "*");
         public void Invoke(string method, float time) => Host.Invoke(this, method, time, -1);
-        public void InvokeRepeating(string method, float time, float rate) => Host.Invoke(this, method, time, rate);
         public void CancelInvoke() => Host.CancelInvoke(this, null);
         public void CancelInvoke(string method) => Host.CancelInvoke(this, method);
         public bool IsInvoking(string method) => Host.IsInvoking(this, method);
@@ -188,10 +180,6 @@ namespace UnityEngine
         public Transform root { get { Transform t = this; while (t.parentT != null) t = t.parentT; return t; } }
         public int childCount => children.Count;
         public Transform GetChild(int i) => children[i];
-        public int GetSiblingIndex() => parentT == null ? 0 : parentT.children.IndexOf(this);
-        public void SetSiblingIndex(int i) { if (parentT == null) return; parentT.children.Remove(this); parentT.children.Insert(Mathf.Clamp(i, 0, parentT.children.Count), this); }
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
         public IEnumerator GetEnumerator() => children.ToList().GetEnumerator();
         public Transform Find(string n)
         {
@@ -203,7 +191,6 @@ namespace UnityEngine
             }
             return t;
         }
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.parentT) if (t == p) return true; return false; }
         public void SetParent(Transform p) => SetParent(p, true);
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -217,7 +204,6 @@ namespace UnityEngine
             if (was != gameObject.activeInHierarchy) Host.ActiveChanged(gameObject, was);
         }
         static float Div(float a, float b) => b == 0 ? 0 : a / b;
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null); }
 
         public Vector3 lossyScale => parentT == null ? localScale : Vector3.Scale(parentT.lossyScale, localScale);
         public Quaternion rotation
@@ -241,28 +227,13 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(rotation) * (p - position), s = lossyScale;
             return new Vector3(Div(v.x, s.x), Div(v.y, s.y), Div(v.z, s.z));
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public void Translate(Vector3 d) => Translate(d, Space.Self);
         public void Translate(Vector3 d, Space space) => position += space == Space.Self ? rotation * d : d;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
         public void Rotate(Vector3 e) => Rotate(e, Space.Self);
         public void Rotate(Vector3 e, Space space)
         {
             Quaternion q = Quaternion.Euler(e);
             if (space == Space.Self) localRotation = localRotation * q; else rotation = q * rotation;
-        }
-        public void Rotate(float x, float y, float z) => Rotate(new Vector3(x, y, z));
-        public void Rotate(Vector3 axis, float angle) => localRotation = localRotation * Quaternion.AngleAxis(angle, axis);
-        public void RotateAround(Vector3 point, Vector3 axis, float angle)
-        {
-            Quaternion q = Quaternion.AngleAxis(angle, axis);
-            position = point + q * (position - point);
-            rotation = q * rotation;
-        }
-        public void LookAt(Vector3 target)
-        {
-            Vector3 d = target - position;
-            rotation = Quaternion.AngleAxis(Mathf.Atan2(d.y, d.x) * Mathf.Rad2Deg, Vector3.forward);
         }
     }
 
@@ -277,7 +248,5 @@ namespace UnityEngine
         public Vector2 anchoredPosition { get => localPosition; set => localPosition = new Vector3(value.x, value.y, localPosition.z); }
         public Vector3 anchoredPosition3D { get => localPosition; set => localPosition = value; }
         public Rect rect => new Rect(-sizeDelta.x * pivot.x, -sizeDelta.y * pivot.y, sizeDelta.x, sizeDelta.y);
-        public void SetSizeWithCurrentAnchors(RectTransform.Axis axis, float size) { if (axis == Axis.Horizontal) sizeDelta.x = size; else sizeDelta.y = size; }
-        public enum Axis { Horizontal, Vertical }
     }
 }

@@ -17,7 +17,6 @@ namespace UnityEngine
         public bool simulated = true, freezeRotation;
         public RigidbodyType2D bodyType;
         public RigidbodyConstraints2D constraints;
-        public bool isKinematic { get => bodyType == RigidbodyType2D.Kinematic; set => bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
         public Vector2 position { get => transform.position; set => transform.position = new Vector3(value.x, value.y, transform.position.z); }
         public float rotation { get => transform.eulerAngles.z; set => transform.rotation = Quaternion.Euler(0, 0, value); }
         public void AddForce(Vector2 f) => AddForce(f, ForceMode2D.Force);
@@ -26,11 +25,9 @@ namespace UnityEngine
             if (bodyType != RigidbodyType2D.Dynamic) return;
             velocity += mode == ForceMode2D.Impulse ? f / mass : f / mass * Time.fixedDeltaTime;
         }
-        public void AddTorque(float t) { if (bodyType == RigidbodyType2D.Dynamic) angularVelocity += t / mass; }
         [System.NonSerialized] bool moved;
         // The move takes the place of this step's motion, as Box2D's MovePosition does.
         public void MovePosition(Vector2 p) { position = p; moved = true; }
-        public void MoveRotation(float a) => rotation = a;
         internal void Step(float dt)
         {
             bool skip = moved;
@@ -52,7 +49,6 @@ namespace UnityEngine
         public Bounds bounds => new Bounds(Center, Extents * 2);
         internal Vector2 Center => transform.TransformPoint(offset);
         internal abstract Vector2 Extents { get; }
-        public bool OverlapPoint(Vector2 p) { Vector2 c = Center, e = Extents; return Mathf.Abs(p.x - c.x) <= e.x && Mathf.Abs(p.y - c.y) <= e.y; }
     }
 
     public class BoxCollider2D : Collider2D
@@ -75,8 +71,6 @@ namespace UnityEngine
         public int value;
         public static implicit operator int(LayerMask m) => m.value;
         public static implicit operator LayerMask(int v) => new LayerMask { value = v };
-        public static int NameToLayer(string n) => n == "UI" ? 5 : 0;
-        public static int GetMask(params string[] names) => names.Aggregate(0, (m, n) => m | 1 << NameToLayer(n));
     }
 
     public static class Physics2D

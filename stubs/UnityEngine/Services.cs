@@ -34,22 +34,15 @@ namespace UnityEngine
     {
         public static bool Quiet = true;
         public static void Log(object o) { if (!Quiet) Host.Log.WriteLine("log: " + o); }
-        public static void LogFormat(string f, params object[] a) => Log(string.Format(f, a));
-        public static void LogWarning(object o) => Log(o);
         public static void LogError(object o) { Host.Log.WriteLine("error: " + o); }
-        public static void LogException(Exception e) => Host.Error(e);
-        public static void DrawLine(Vector3 a, Vector3 b, Color c = default(Color), float d = 0) { }
     }
 
     public enum SystemLanguage { English, Russian, German, French, Spanish, Unknown }
-    public enum RuntimePlatform { Android, IPhonePlayer, WindowsEditor, LinuxPlayer }
 
     public static class Application
     {
         public static int targetFrameRate = -1;
         public static SystemLanguage systemLanguage = FromCulture();
-        public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
-        public static bool isEditor => false;
         public static string version => "1.0";
         public static string identifier => "com.stickman.archery";
         public static TextWriter Out = Console.Out;
@@ -64,7 +57,6 @@ namespace UnityEngine
             return l.StartsWith("ru") ? SystemLanguage.Russian : l.StartsWith("de") ? SystemLanguage.German : SystemLanguage.English;
         }
         public static void OpenURL(string url) => Out.WriteLine("open url: " + url);
-        public static void Quit() => Out.WriteLine("quit");
     }
 
     public struct Resolution { public int width, height, refreshRate; }
@@ -72,7 +64,6 @@ namespace UnityEngine
     public static class Screen
     {
         public static int width = 1280, height = 720;
-        public static float dpi = 320;
         public static Resolution currentResolution => new Resolution { width = width, height = height, refreshRate = 60 };
         public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
@@ -112,9 +103,6 @@ namespace UnityEngine
         public static int GetInt(string k, int d = 0) => values.TryGetValue(k, out object v) && v is int i ? i : d;
         public static float GetFloat(string k, float d = 0) => values.TryGetValue(k, out object v) && v is float f ? f : d;
         public static string GetString(string k, string d = "") => values.TryGetValue(k, out object v) && v is string s ? s : d;
-        public static bool HasKey(string k) => values.ContainsKey(k);
-        public static void DeleteKey(string k) { values.Remove(k); changed = true; }
-        public static void DeleteAll() { values.Clear(); changed = true; }
         public static void Save() { changed = true; Flush(); }
     }
 
@@ -124,7 +112,6 @@ namespace UnityEngine
         public float progress;
         public bool isDone;
         public bool allowSceneActivation = true;
-        public int priority;
     }
 
     public static class Input
@@ -135,13 +122,9 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static Touch[] touches => current;
         public static int touchCount => current.Length;
-        public static bool multiTouchEnabled = true;
-        public static Touch GetTouch(int i) => current[i];
         public static bool GetMouseButtonDown(int b) => down[b];
         public static bool GetMouseButtonUp(int b) => up[b];
-        public static bool GetMouseButton(int b) => held[b];
         public static bool GetKeyDown(KeyCode k) => keys.Contains(k);
-        public static bool GetKey(KeyCode k) => keys.Contains(k);
 
         // The host's finger: each call sets this frame's touches; the mouse follows finger 0.
         public static void SetTouches(params Touch[] t)
@@ -153,27 +136,22 @@ namespace UnityEngine
             if (first.Value.phase == TouchPhase.Began) { down[0] = true; held[0] = true; }
             if (first.Value.phase == TouchPhase.Ended) { up[0] = true; held[0] = false; }
         }
-        public static void PressKey(KeyCode k) => keys.Add(k);
         internal static void NextFrame() { current = new Touch[0]; down[0] = up[0] = false; keys.Clear(); }
         internal static void Clear() { NextFrame(); held[0] = false; mousePosition = Vector3.zero; }
     }
 
-    public enum KeyCode { None, Space, Escape, S, A, D, W }
+    public enum KeyCode { None, S }
     public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
-        public int tapCount;
     }
 
     public class Camera : Behaviour
     {
         public float orthographicSize = 5, fieldOfView = 60;
-        public bool orthographic = true;
-        public Color backgroundColor;
         public float aspect => (float)Screen.width / Screen.height;
         public static Camera main => FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera"));
         public Vector3 ScreenToWorldPoint(Vector3 p)
@@ -181,12 +159,6 @@ namespace UnityEngine
             Vector3 c = transform.position;
             return new Vector3(c.x + (p.x / Screen.width - 0.5f) * 2 * orthographicSize * aspect, c.y + (p.y / Screen.height - 0.5f) * 2 * orthographicSize, c.z + p.z);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p)
-        {
-            Vector3 c = transform.position;
-            return new Vector3(((p.x - c.x) / (2 * orthographicSize * aspect) + 0.5f) * Screen.width, ((p.y - c.y) / (2 * orthographicSize) + 0.5f) * Screen.height, p.z - c.z);
-        }
-        public Vector3 ViewportToWorldPoint(Vector3 p) => ScreenToWorldPoint(new Vector3(p.x * Screen.width, p.y * Screen.height, p.z));
     }
 
     public class ScriptableObject : Object
@@ -307,8 +279,6 @@ namespace UnityEngine.Events
     public abstract class UnityEventBase
     {
         protected readonly List<Delegate> listeners = new List<Delegate>();
-        public void RemoveAllListeners() => listeners.Clear();
-        public int GetPersistentEventCount() => 0;
     }
 
     [Serializable]

@@ -17,13 +17,9 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         public enum Type { Simple, Sliced, Tiled, Filled }
-        public enum FillMethod { Horizontal, Vertical, Radial90, Radial180, Radial360 }
-        public Sprite sprite, overrideSprite;
+        public Sprite sprite;
         public Type type;
-        public FillMethod fillMethod;
         public float fillAmount = 1;
-        public bool preserveAspect;
-        public void SetNativeSize() { }
     }
 
     public class RawImage : MaskableGraphic { public Texture texture; }
@@ -32,27 +28,20 @@ namespace UnityEngine.UI
     {
         public string text = "";
         public int fontSize = 14;
-        public Font font;
         public TextAnchor alignment;
     }
 
     public class Selectable : Behaviour { public bool interactable = true; public Graphic targetGraphic; }
 
-    public class Button : Selectable
-    {
-        [Serializable] public class ButtonClickedEvent : UnityEvent { }
-        public ButtonClickedEvent onClick = new ButtonClickedEvent();
-    }
+    public class Button : Selectable { }
 
     public class ScrollRect : Behaviour
     {
         [Serializable] public class ScrollRectEvent : UnityEvent<Vector2> { }
-        public RectTransform content, viewport;
+        public RectTransform content;
         public bool horizontal = true, vertical;
         public Vector2 velocity;
-        public float horizontalNormalizedPosition, verticalNormalizedPosition;
         public ScrollRectEvent onValueChanged = new ScrollRectEvent();
-        public void StopMovement() { velocity = Vector2.zero; }
     }
 
     public class Canvas : Behaviour { public int sortingOrder; }
@@ -76,17 +65,14 @@ namespace UnityEngine.EventSystems
     public struct RaycastResult
     {
         public GameObject gameObject;
-        public Vector3 worldPosition;
-        public Vector2 screenPosition;
     }
 
     public class PointerEventData : BaseEventData
     {
         public EventSystem eventSystem;
         public PointerEventData(EventSystem es) { eventSystem = es; }
-        public Vector2 position, pressPosition, delta;
-        public RaycastResult pointerCurrentRaycast, pointerPressRaycast;
-        public GameObject pointerPress, pointerEnter;
+        public Vector2 position;
+        public RaycastResult pointerCurrentRaycast;
     }
 
     public interface IEventSystemHandler { }
