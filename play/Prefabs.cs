@@ -57,7 +57,7 @@ namespace Play
             Set(anim, "speedAngle", 0.3f);
 
             AddOutfitStickMan outfit = root.GetComponent<AddOutfitStickMan>();
-            outfit.body = new[] { headParent, torso, man.armToBowParent, man.armToBowParent, anim.L_LegUpper.gameObject, anim.R_LegUpper.gameObject };
+            outfit.body = new[] { headParent, torso };
             outfit.skinParts = new[] { head.AddComponent<SpriteRenderer>(), torso.AddComponent<SpriteRenderer>() };
 
             man.audioSource = root.GetComponent<AudioSource>();

@@ -15,11 +15,7 @@ public enum DirectionFire
 public enum BodyPart_StickMan
 {
     Head,
-    Torso,
-    ArmLeft,
-    ArmRight,
-    LegLeft,
-    LegRight
+    Torso
 }
 
 public class BodyPart : MonoBehaviour
