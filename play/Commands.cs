@@ -31,13 +31,25 @@ namespace Play
 
         static float F(string s) => float.Parse(s, Inv);
 
-        // What a Button or EventTrigger does: calls the public method on the scene's object of that type.
+        // What a Button or EventTrigger does: where a scene Button calls the method, a tap on one that can be tapped;
+        // else calls the public method on the scene's object of that type.
         public static string Press(string target, string arg)
         {
             int dot = target.LastIndexOf('.');
             string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
             Type type = typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
                 ?? throw new ArgumentException("no type " + typeName);
+            List<Scenes.Tap> taps = Scenes.Taps.Where(t => type.IsInstanceOfType(t.target) && t.method == methodName
+                && (t.arg == null ? arg == null : System.Convert.ToString(t.arg, Inv) == arg)).ToList();
+            if (taps.Count > 0)
+            {
+                Scenes.Tap tap = taps.FirstOrDefault(t => Refusal(t) == null);
+                if (tap == null) return "can't tap " + taps[0].button.name + ": " + Refusal(taps[0]) + "\n";
+                try { tap.button.onClick.Invoke(); }
+                catch (TargetInvocationException e) { Host.Error(e); return ""; }
+                Host.Frame();
+                return "";
+            }
             Component c = Host.Roots().SelectMany(r => r.GetComponentsInChildren<Component>(true))
                 .Where(type.IsInstanceOfType).OrderBy(x => x.gameObject.activeInHierarchy ? 0 : 1).FirstOrDefault()
                 ?? throw new ArgumentException("no " + typeName + " in the scene");
@@ -51,6 +63,17 @@ namespace Play
             if (r is System.Collections.IEnumerator e2 && c is MonoBehaviour mb) mb.StartCoroutine(e2);
             Host.Frame();
             return "";
+        }
+
+        // Why a player can't tap the button: it or a parent is not shown, its image takes no touch, or an image covers it.
+        static string Refusal(Scenes.Tap t)
+        {
+            GameObject g = t.button.gameObject;
+            if (!g.activeInHierarchy) return "not shown";
+            if (g.GetComponent<Graphic>() is Graphic i && !i.raycastTarget || g.GetComponent<Spine.Unity.SkeletonGraphic>() is Spine.Unity.SkeletonGraphic s && !s.raycastTarget)
+                return "greyed out";
+            if (t.cover != null && t.cover.activeInHierarchy) return "covered by " + t.cover.name;
+            return null;
         }
 
         static object Convert(string arg, Type t)

@@ -19,6 +19,7 @@ namespace Play
 
         static void GameScene()
         {
+            Taps.Clear();
             GameObject cam = Go("Main Camera", null, typeof(Camera));
             cam.tag = "MainCamera";
             cam.GetComponent<Camera>().orthographicSize = 10;

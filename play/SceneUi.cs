@@ -2,6 +2,7 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -117,6 +118,7 @@ namespace Play
             Many(s, "scrollHorizontal", pages, Ui("scrollHorizontal", panel.transform).transform, true, typeof(Image));
             s.valueAccessory = prices;
             Set(s, "unlock", Ui("unlock", panel.transform, typeof(Image), typeof(Animator)));
+            OnClick(Get(s, "unlock"), s, "PressedUnlockBowBtn");
             Set(s, "valueUnlock", Ui("valueUnlock", panel.transform, typeof(Text)).GetComponent<Text>());
             s.randomSpin = Ui("randomSpin", panel.transform, typeof(Image), typeof(TweenUI));
             s.randomSpin.SetActive(false);
@@ -135,6 +137,7 @@ namespace Play
             {
                 Transform gift = Ui("noelGift" + i, main).transform;
                 Set(noel, "giftAnim" + i, Ui("giftAnim" + i, gift, typeof(Spine.Unity.SkeletonGraphic)).GetComponent<Spine.Unity.SkeletonGraphic>());
+                OnClick(Get(noel, "giftAnim" + i), noel, "PressedGiftBtnNoel", i);
                 Set(noel, "timeGiftTxt" + i, Ui("timeGiftTxt" + i, gift, typeof(Text)).GetComponent<Text>());
                 Set(noel, "giftTxt" + i, Ui("giftTxt" + i, gift, typeof(Text)).GetComponent<Text>());
                 Set(noel, "timeGift" + i, minutes[i - 1]);
@@ -246,11 +249,62 @@ namespace Play
             { "onSound", "soundSettingPanel0" }, { "offSound", "soundSettingPanel1" }, { "onMusic", "musicSettingPanel0" }, { "offMusic", "musicSettingPanel1" },
         };
 
+        // A Button whose onClick calls target.method(arg), as the scene file sets it; cover: the image the game turns on over it.
+        public sealed class Tap { public Button button; public Component target; public string method; public object arg; public GameObject cover; }
+        public static readonly List<Tap> Taps = new List<Tap>();
+
+        static void OnClick(object obj, Component target, string method, object arg = null, GameObject cover = null)
+        {
+            Button b = Add<Button>(obj as GameObject ?? ((Component)obj).gameObject);
+            MethodInfo m = target.GetType().GetMethod(method);
+            b.onClick.AddListener(() => m.Invoke(target, arg == null ? null : new[] { arg }));
+            Taps.Add(new Tap { button = b, target = target, method = method, arg = arg, cover = cover });
+        }
+
+        // The buttons whose objects the game greys out, hides or covers through its own fields.
+        static readonly (string field, string method)[] uiButtons =
+        {
+            ("upgradeBtnBowStore", "PressedUpgraBowBowStore"), ("infoUpgradeBtnBowStore", "PressedUpgraBowBowStore"),
+            ("upgradeBtnOutfitStore", "PressedUpgradeOutfitStore"), ("healImgModeCampainPanel", "PressedHealBtnModeCampain"),
+            ("shieldImgModeCampainPanel", "PressedShieldBtnModeCampain"), ("raycastWatchAdsBonusPanel", "PressedWatchAdsBonusBtn"),
+            ("watchAdsBonusIcon", "PressedWatchAdsBonusMainPanel"), ("watchAdsBonusIconWinPanel", "PressedWatchAdsBonusMainPanel"),
+            ("watchAdsBonusIconLosePanel", "PressedWatchAdsBonusMainPanel"), ("leftBtnWatchAdsBonusPanel", "PressedLeftBtnWatchAdsBonusPanel"),
+            ("rightBtnWatchAdsBonusPanel", "PressedRightBtnWatchAdsBonusPanel"), ("watchAdsBowStorePanel", "PressedWatchVideoBowStorePanel"),
+            ("watchAdsOutfitPanel", "PressedWatchVideooutfitPanel"), ("watchAdsWinGame", "PressedAdsBtnWinGameModeCampain"),
+            ("watchAdsLoseGame", "PressedAdsBtnLoseGameModeCampain"), ("spinAgain", "PressedSpinAgainCompleteBlackListPanel"),
+            ("claimCompleteBlackList", "PressedClaimBtnCompleteBlackList"), ("rewardBtnBlackList", "PressedRewardBlackListPanel"),
+            ("iconStarterPack", "OnStartStarterPackPanel"), ("iconNoelPack", "PressedNoelPackBtnMainPanel"),
+            ("vipAccessMainPanel", "PressedVipAccessBtnMainPanel"), ("vipAccessSettingPanel", "PressedVipAccessBtnSettingPanel"),
+        };
+
+        static void Buttons(UIManager ui, LanguageManager lm, DailyBonusManager daily)
+        {
+            foreach (var (field, method) in uiButtons) OnClick(Get(ui, field), ui, method);
+            foreach (GameObject shown in new[] { ui.iconStarterPack, ui.iconNoelPack, ui.vipAccessMainPanel, ui.claimCompleteBlackList }) shown.SetActive(true);
+            ui.claimCompleteBlackList.transform.SetParent(ui.spinCompleteBlackList.transform, false);
+            OnClick(daily.okBtn, daily, "GetGiftDaily");
+            OnClick(daily.rewardBtn, daily, "PressedRewardButton");
+            OnClick(Ui("claimGiftDailyMission", daily.GetGiftDailyMissionPanel.transform, typeof(Image)), daily, "PressedClaimGiftDailyMission");
+            for (int i = 0; i < 6; i++) OnClick(daily.unLockMission[i], daily, "PressedGetGoldMission", i, daily.btnGetGiftMission[i].gameObject);
+            ReviveController revive = ui.revivePanel.GetComponent<ReviveController>();
+            OnClick(revive.noThankBtn, revive, "NoThanksBtn");
+            // Each label sits inside its button.
+            lm.vipMain.transform.SetParent(ui.vipAccessMainPanel.transform, false);
+            lm.noThankBtn.transform.SetParent(revive.noThankBtn.transform, false);
+            lm.spinAgain.transform.SetParent(ui.spinAgain.transform, false);
+            lm.getAReward.transform.SetParent(ui.claimCompleteBlackList.transform, false);
+            lm.ok.transform.SetParent(daily.okBtn.transform, false);
+        }
+
         static void Arrange(UIManager ui, LanguageManager lm, DailyBonusManager daily)
         {
             var panels = new Dictionary<string, Transform>();
             foreach (Transform t in canvas) panels[t.name] = t;
-            Host.AfterFill = () => Arrange(panels);
+            Host.AfterFill = () =>
+            {
+                Arrange(panels);
+                Buttons(ui, lm, daily);
+            };
         }
 
         static void Arrange(Dictionary<string, Transform> panels)

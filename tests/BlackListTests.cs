@@ -33,28 +33,21 @@ namespace Game.Tests
             Assert.Equal(4, PlayerPrefs.GetInt("StartLv"));
             Assert.Equal(6, PlayerPrefs.GetInt("EndLv"));
             Assert.Equal(new[] { 3, 4, 5 }, PlayerPrefsX.GetIntArray("OutfitBoss"));
-            Player.Do("wait 6");
+            Player.Do("press UIManager.PressedRefreshBtnCompleteBlackListPanel");
+            Assert.Equal(1, PlayerPrefs.GetInt("IsFreeRefresh"));
+            Assert.True(UIManager.instance.watchAdsRefreshCompleteBlackList.activeSelf);
+            Player.Do("press UIManager.PressedRefreshBtnCompleteBlackListPanel", "wait 6");
+            Assert.Equal(0, PlayerPrefs.GetInt("WatchAds"));
             Assert.True(UIManager.instance.tradeCompleteBlackList.activeSelf);
             Player.Do("press UIManager.PressedNoTrade", "wait 3");
             Assert.True(GameController.instance.gold > gold || UIManager.instance.getNewWeaponPanel.activeSelf);
             Assert.True(UIManager.instance.backCompleteBlackList.activeSelf);
-            Player.Do("press UIManager.PressedBackBtnCompleteBlackListPanel");
-            Assert.False(UIManager.instance.completeBlackListPanel.activeSelf);
-            Assert.Equal(0, Host.Errors);
-        }
-
-        [Fact]
-        public void TheFirstRefreshIsFreeAndTheNextOnesCostARewardedAd()
-        {
-            Player.StartPlayed(4);
-            Player.Do("press UIManager.PressedRewardBlackListPanel", "wait 1", "press UIManager.PressedRefreshBtnCompleteBlackListPanel");
-            Assert.Equal(1, PlayerPrefs.GetInt("IsFreeRefresh"));
-            Assert.True(UIManager.instance.watchAdsRefreshCompleteBlackList.activeSelf);
-            Assert.Equal(0, PlayerPrefs.GetInt("WatchAds"));
-            Player.Do("press UIManager.PressedRefreshBtnCompleteBlackListPanel", "wait 0.1", "press UIManager.PressedClaimBtnCompleteBlackList", "wait 4",
-                "press UIManager.PressedNoTrade", "press UIManager.PressedSpinAgainCompleteBlackListPanel", "wait 0.1");
+            Player.Do("press UIManager.PressedSpinAgainCompleteBlackListPanel", "wait 0.5");
             Assert.Equal(1, PlayerPrefs.GetInt("WatchAds"));
             Assert.True(UIManager.instance.isRandomGift);
+            Player.Do("wait 3", "press UIManager.PressedBackBtnCompleteBlackListPanel");
+            Assert.False(UIManager.instance.completeBlackListPanel.activeSelf);
+            Assert.Equal(0, Host.Errors);
         }
     }
 }

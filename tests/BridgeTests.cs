@@ -9,7 +9,7 @@ namespace Game.Tests
         public void ARewardedAdReachesItsRewardThroughTheBridge()
         {
             Player.Start();
-            Player.Do("press UIManager.PressedWatchVideoBowStorePanel", "wait 0.1");
+            Player.Do("press UIManager.PressedBowStoreBtnMainPanel", "press UIManager.PressedWatchVideoBowStorePanel", "wait 0.1");
             Assert.Equal(1, PlayerPrefs.GetInt("WatchAds"));
             Assert.Equal("+70", UIManager.instance.goldAddEffectGoldGift.text);
         }

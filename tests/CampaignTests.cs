@@ -35,6 +35,8 @@ namespace Game.Tests
             Assert.True(UIManager.instance.revivePanel.GetComponent<ReviveController>().noThankBtn.activeSelf);
             Player.Do("press ReviveController.NoThanksBtn");
             Assert.True(UIManager.instance.endLoseModeCampainPanel.activeSelf);
+            Assert.Equal(9, CrossPromotionManager.instance.sprBannerLoseGame.sprite.texture.width);
+            Assert.True(CrossPromotionManager.instance.sprBannerLoseGame.transform.parent.gameObject.activeInHierarchy);
             Assert.Equal(StateGame.EndGame, GameController.instance.stateGame);
             Assert.Equal(25, PlayerPrefs.GetInt("Level"));
             Assert.Equal(1, PlayerPrefs.GetInt("PlayModeCampainNTime"));

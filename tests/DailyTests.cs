@@ -62,7 +62,12 @@ namespace Game.Tests
         public void TheThousandPointRewardGivesHealShieldGoldAndTheChampionBow()
         {
             Player.StartPlayed();
-            Player.Do("press DailyBonusManager.PressedBtnMissionMainPanel", "press DailyBonusManager.PressedRewardButton", "press DailyBonusManager.PressedClaimGiftDailyMission", "wait 1");
+            Assert.Contains("can't tap", Player.Do("press DailyBonusManager.PressedBtnMissionMainPanel", "press DailyBonusManager.PressedRewardButton"));
+            for (int day = 1; day <= 7; day++) PlayerPrefsX.SetIntArray("Day" + day, new[] { 2, 2, 2, 2, 2, 2 });
+            Player.Restart();
+            Player.Do("press DailyBonusManager.PressedBtnMissionMainPanel");
+            Assert.Equal("1480/1000", DailyBonusManager.instance.progressRewardTxt.text);
+            Player.Do("press DailyBonusManager.PressedRewardButton", "press DailyBonusManager.PressedClaimGiftDailyMission", "wait 1");
             Assert.Equal(15, PlayerPrefs.GetInt("Heal"));
             Assert.Equal(15, PlayerPrefs.GetInt("Shield"));
             Assert.Equal(5000, ObscuredPrefs.GetInt("Gold"));

@@ -27,5 +27,24 @@ namespace Game.Tests
             Assert.Contains("progressBlackListMainPanel fill 0.33", home);
             Assert.Equal(0, Host.Errors);
         }
+
+        [Fact]
+        public void ATapOnAGreyedOutOrCoveredButtonChangesNothing()
+        {
+            Player.StartPlayed();
+            PlayerPrefs.SetInt("PlayMode2PlayerNTime", 1);
+            PlayerPrefs.SetString("BowUnlocked", "0,3");
+            Player.Restart();
+            Player.Do("press UIManager.PressedBowStoreBtnMainPanel", "press UIManager.PressedBowBtnBowStorePanel BowItem3");
+            Assert.Equal("0/3", UIManager.instance.pieceBowBowStore.text);
+            Assert.Equal("can't tap upgradeBtnBowStore: greyed out\n", Player.Do("press UIManager.PressedUpgraBowBowStore"));
+            Assert.Equal(0, PlayerPrefsX.GetIntArray("BowLevel")[3]);
+            Assert.Equal(new[] { 0, 3 }, PlayerPrefsX.GetIntArray("BowUnlocked"));
+            Player.Do("press UIManager.PressedBackBtnBowStorePanel", "press DailyBonusManager.PressedBtnMissionMainPanel", "press DailyBonusManager.PressedGetGoldMission 4", "wait 3");
+            Assert.Equal(30, ObscuredPrefs.GetInt("Gold"));
+            Assert.StartsWith("can't tap unLockMission4: covered", Player.Do("press DailyBonusManager.PressedGetGoldMission 4", "wait 3"));
+            Assert.Equal(30, ObscuredPrefs.GetInt("Gold"));
+            Assert.Equal("20/1000", DailyBonusManager.instance.progressRewardTxt.text);
+        }
     }
 }

@@ -34,15 +34,5 @@ namespace Game.Tests
             Assert.Equal(4, CrossPromotionManager.instance.sprIconMainPanel.sprite.texture.width);
             Assert.Equal("https://play.google.com/store/apps/details?id=com.stickman.archery.hero", Controller.instance.GetStoreURL());
         }
-
-        [Fact]
-        public void TheLosePanelShowsThePromotedBanner()
-        {
-            Player.StartPlayed();
-            Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 0.5", "press ReviveController.NoThanksBtn");
-            Assert.True(UIManager.instance.endLoseModeCampainPanel.activeSelf);
-            Assert.Equal(9, CrossPromotionManager.instance.sprBannerLoseGame.sprite.texture.width);
-            Assert.True(CrossPromotionManager.instance.sprBannerLoseGame.transform.parent.gameObject.activeInHierarchy);
-        }
     }
 }

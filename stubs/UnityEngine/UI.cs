@@ -33,7 +33,11 @@ namespace UnityEngine.UI
 
     public class Selectable : Behaviour { public bool interactable = true; public Graphic targetGraphic; }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+        public ButtonClickedEvent onClick = new ButtonClickedEvent();
+    }
 
     public class ScrollRect : Behaviour
     {
