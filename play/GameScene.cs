@@ -16,6 +16,7 @@ namespace Play
     public static partial class Scenes
     {
         static Transform canvas;
+        static readonly string[] consumables = { "coin700_099", "coin2250_299", "coin4500_499", "coin8000_999", "coin20000_1999", "health_15_199", "shield_15_199", "health_shield_15_299" };
 
         static void GameScene()
         {
@@ -54,7 +55,7 @@ namespace Play
             Go("ShakeCamera", null, typeof(ShakeCamera)).GetComponent<ShakeCamera>().cam = cam.transform;
             BridgeController bridge = Go("BridgeController", null, typeof(BridgeController), typeof(AdmobController), typeof(AudienceNetworkController), typeof(UnityAdsController), typeof(VungleController)).GetComponent<BridgeController>();
             bridge.adNetworks = AdNetworkOrder().Select(n => new AdNetworkIDs { network = n, appID = n + "-app", banner = n + "-banner", intersitial = n + "-interstitial", rewarded = n + "-rewarded", native = n + "-native" }).ToList();
-            bridge.consumableProducts = new[] { "coin700_099", "coin2250_299", "coin4500_499", "coin8000_999", "coin20000_1999", "health_15_199", "shield_15_199", "health_shield_15_299" };
+            bridge.consumableProducts = consumables;
             bridge.nonConsumableProducts = new[] { "expert_package_499", "begineer_pack_299", "christmast_pack_999" };
             bridge.storeURL = "https://play.google.com/store/apps/details?id=" + Application.identifier;
             bridge.facebookURL = "https://www.facebook.com/stickman.archery";
@@ -198,6 +199,8 @@ namespace Play
             daily.GetGiftDailyMissionPanel.SetActive(false);
             Many(daily, "gift", 5, daily.dailyBonusPanel.transform, true, typeof(Image));
             Many(daily, "check", 5, daily.dailyBonusPanel.transform, false, typeof(Image));
+            foreach (Image g in daily.gift) Picture(g, "gift");
+            foreach (Image c in daily.check) Picture(c, "check");
             Set(daily, "goldBonus", new[] { 50, 100, 150, 200 });
             Many(daily, "notDay", 7, daily.dailyMissionPanel.transform, false);
             Many(daily, "notiGiftMission", 7, daily.dailyMissionPanel.transform, false);
@@ -210,6 +213,8 @@ namespace Play
             Transform complete = ui.completeBlackListPanel.transform;
             Many(ui, "gift", 5, complete, false, typeof(Image), typeof(TweenUI));
             Many(ui, "giftRewardedImg", 5, complete, false);
+            foreach (Image g in ui.gift) Picture(g, "highlight");
+            foreach (GameObject r in ui.giftRewardedImg) Picture(r, "rewarded");
             Set(ui, "goldBonus", new[] { 100, 150, 200, 250 });
             Many(ui, "goldBonusTxt", 4, complete, true, typeof(Text));
             ui.bowCompleteBlackList = Ui("bowCompleteBlackList", complete);

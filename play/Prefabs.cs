@@ -212,19 +212,17 @@ namespace Play
         static OutfitOfPlayer[] Outfits()
         {
             var outfits = new OutfitOfPlayer[20];
-            string[] names = { "Knight", "Viking", "Ninja", "Samurai", "Pirate", "Cowboy", "Spartan", "Wizard", "Robot",
-                "Pharaoh", "Gladiator", "Soldier", "Hunter", "Mummy", "King", "Shogun", "Barbarian", "Assassin", "VIP", "Santa" };
             for (int i = 0; i < 20; i++)
             {
                 GameObject o = Host.Asset(Go("Outfit" + i, null, typeof(OufitController)));
                 OufitController oc = o.GetComponent<OufitController>();
-                oc.nameOutfit = names[i];
+                oc.nameOutfit = outfitNames[i];
                 oc.idAnim = i == 19 ? "santa_nigg" : "" + (i + 1);
                 oc.skin = new Color(1, 0.9f - i * 0.02f, 0.8f);
                 oc.hpAdded = 1 + i / 3;
                 oc.hpUpgraded = 2;
                 oc.costUpgrade = 100 + 20 * i;
-                oc.outfitUI = Host.Asset(Ui("OutfitUI" + i, null, typeof(Image)));
+                oc.outfitUI = Picture(Host.Asset(Ui("OutfitUI" + i, null)), "outfit" + i).gameObject;
                 GameObject helmet = Go("Helmet", o.transform, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(Helmet), typeof(BoxCollider2D));
                 helmet.tag = "Helmet";
                 helmet.transform.localPosition = new Vector3(0, 5.3f, 0);

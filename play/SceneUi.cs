@@ -17,6 +17,20 @@ namespace Play
             "Triad", "Dragon", "Titan", "Volcano", "Polar", "Doom", "VIP", "Starter", "Pine", "Reindeer", "Champion"
         };
 
+        static readonly string[] outfitNames =
+        {
+            "Knight", "Viking", "Ninja", "Samurai", "Pirate", "Cowboy", "Spartan", "Wizard", "Robot", "Pharaoh", "Gladiator", "Soldier",
+            "Hunter", "Mummy", "King", "Shogun", "Barbarian", "Assassin", "VIP", "Santa"
+        };
+
+        // A picture: an image with a blank sprite of that name (the art is not here).
+        static Image Picture(object obj, string sprite)
+        {
+            Image i = Add<Image>(obj as GameObject ?? ((Component)obj).gameObject);
+            i.sprite = new Sprite { name = sprite };
+            return i;
+        }
+
         static void StoreItems(UIManager ui, GameObject[] bows)
         {
             GameObject bowStore = Panel(ui, "bowStorePanel", false, typeof(SuperScrollUI));
@@ -82,7 +96,7 @@ namespace Play
             BowUI b = g.GetComponent<BowUI>();
             b.ID = id;
             b.nameBow = bowNames[id];
-            b.character = Host.Asset(Ui("BowCharacter" + id, null, typeof(Image)));
+            b.character = Picture(Host.Asset(Ui("BowCharacter" + id, null)), bowNames[id]).gameObject;
             b.lockColor = Color.gray;
             b.unLockColor = Color.white;
             b.unLockColorTxt = Color.yellow;
@@ -95,6 +109,7 @@ namespace Play
             Ui("Button", g.transform, typeof(Image)).tag = "HetTenDep";
             AccessoryUI a = g.GetComponent<AccessoryUI>();
             a.ID = id;
+            a.nameOutfit = outfitNames[id - 1];
             a.lockColor = Color.gray;
             a.unLockColor = Color.white;
             if (id <= 18)
@@ -158,16 +173,17 @@ namespace Play
         {
             Transform level = ui.modeCampainPanel.transform;
             ui.item = Ui("item", level).transform;
-            ui.healImgModeCampainPanel = Ui("healImgModeCampainPanel", ui.item, typeof(Image)).GetComponent<Image>();
-            ui.shieldImgModeCampainPanel = Ui("shieldImgModeCampainPanel", ui.item, typeof(Image)).GetComponent<Image>();
+            ui.healImgModeCampainPanel = Picture(Ui("healImgModeCampainPanel", ui.item), "heal");
+            ui.shieldImgModeCampainPanel = Picture(Ui("shieldImgModeCampainPanel", ui.item), "shield");
             ui.healTxtModeCampainPanel = Ui("healTxtModeCampainPanel", ui.item, typeof(Text)).GetComponent<Text>();
             ui.shieldTxtModeCampainPanel = Ui("shieldTxtModeCampainPanel", ui.item, typeof(Text)).GetComponent<Text>();
-            ui.progressBarModeCampainPanel = Ui("progressBarModeCampainPanel", level, typeof(Image)).GetComponent<Image>();
+            ui.progressBarModeCampainPanel = Ui("progressBarModeCampainPanel", Ui("progressBarFrame", level).transform, typeof(Image)).GetComponent<Image>();
             ui.progressBarModeCampainPanel.type = Image.Type.Filled;
-            ui.healthBarModeCampainPanel = Ui("healthBarModeCampainPanel", level, typeof(Image)).GetComponent<Image>();
-            ui.healthBarModeCampainPanel.type = Image.Type.Filled;
             ui.animBoss = Ui("animBoss", level, typeof(Animator), typeof(AudioSource));
-            Ui("bossBanner", ui.animBoss.transform);
+            Picture(Ui("bossBanner", ui.animBoss.transform), "bossBanner");
+            ui.nameBoss = Ui("nameBoss", ui.animBoss.transform, typeof(Text)).GetComponent<Text>();
+            ui.healthBarModeCampainPanel = Ui("healthBarModeCampainPanel", ui.animBoss.transform, typeof(Image)).GetComponent<Image>();
+            ui.healthBarModeCampainPanel.type = Image.Type.Filled;
             ui.animBoss.SetActive(false);
             ui.animTutorial = Ui("animTutorial", level, typeof(Animator), typeof(UIEffect), typeof(TutorialHand)).GetComponent<Animator>();
             TutorialHand hand = ui.animTutorial.GetComponent<TutorialHand>();
@@ -182,7 +198,7 @@ namespace Play
             Ui("StickMan", row, typeof(AddOutfitStickMan)).GetComponent<AddOutfitStickMan>().skinPartsUI = new Image[0];
             Ui("BowParent", row);
             Ui("StampParent", row);
-            Ui("Stamp", row.GetChild(2)).transform.localScale = Vector3.zero;
+            Picture(Ui("Stamp", row.GetChild(2)), "stamp").transform.localScale = Vector3.zero;
             Ui("Name", row, typeof(Text));
             BlackListUI blu = ui.contentBlackList.GetComponent<BlackListUI>();
             Set(blu, "defeatRect", (RectTransform)row.GetChild(2).GetChild(0));
@@ -214,7 +230,7 @@ namespace Play
             { "noThank", "getNewWeaponPanel" }, { "goldAddEffectGoldGift", "EffectGoldGiftPanel" }, { "effectGoldGoldGift", "EffectGoldGiftPanel" },
             { "animOutfit", "outfitPanel" }, { "outfitOutFitPanel", "outfitPanel" }, { "animEndWinGame", "endWinModeCampainPanel" },
             { "nextLevel", "endWinModeCampainPanel" }, { "crushYourEnemyTotally", "endWinModeCampainPanel" }, { "fxWin", "endWinModeCampainPanel" },
-            { "nameBoss", "modeCampainPanel" }, { "startHintFire1", "modeCampainPanel" }, { "endHintFire1", "modeCampainPanel" },
+            { "startHintFire1", "modeCampainPanel" }, { "endHintFire1", "modeCampainPanel" },
             { "lineHintFire1", "modeCampainPanel" }, { "startHintFire2", "mode2PlayerPanel" }, { "endHintFire2", "mode2PlayerPanel" },
             { "lineHintFire2", "mode2PlayerPanel" }, { "howToPlay", "modeCampainPanel" }, { "killHim", "modeCampainPanel" },
             { "continueTitle", "revivePanel" }, { "continueBtn", "revivePanel" }, { "noThankBtn", "revivePanel" }, { "time", "revivePanel" },
@@ -294,6 +310,21 @@ namespace Play
             lm.spinAgain.transform.SetParent(ui.spinAgain.transform, false);
             lm.getAReward.transform.SetParent(ui.claimCompleteBlackList.transform, false);
             lm.ok.transform.SetParent(daily.okBtn.transform, false);
+            // The daily bonus: each day's gift holds its label and check mark; the coin is a picture.
+            for (int i = 0; i < 5; i++)
+            {
+                ((Text)Get(lm, "day" + (i + 1))).transform.SetParent(daily.gift[i].transform, false);
+                daily.check[i].transform.SetParent(daily.gift[i].transform, false);
+            }
+            Picture(daily.coinDailyBonus, "coin");
+            // The trade offered after the spin: what the spin gave (coins or bow) for what an ad gives (coins or bow).
+            foreach (GameObject coin in new[] { ui.coinFromTrade, ui.coinToTrade }) Picture(coin, "coin");
+            foreach (Transform part in new[] { ui.coinFromTrade.transform, ui.bowFromTrade, ui.bowToTradeParent, ui.coinToTrade.transform })
+                part.SetParent(ui.tradeCompleteBlackList.transform, false);
+            ui.bowToTrade.SetParent(ui.bowToTradeParent, false);
+            // The coin store opens on its coin packs; the item packs are on the other tab.
+            foreach (GameObject shown in new[] { ui.coinTabCoinStore, ui.itemTabShadowCoinStore, ui.scrollCoinCoinStore }) shown.SetActive(true);
+            for (int i = 0; i < consumables.Length; i++) Picture(Ui("pack" + i, (i < 5 ? ui.scrollCoinCoinStore : ui.scrollItemCoinStore).transform), consumables[i]);
         }
 
         static void Arrange(UIManager ui, LanguageManager lm, DailyBonusManager daily)

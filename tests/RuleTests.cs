@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The rules a level rests on: the barrier that blocks arrows, and the boss's teleport.
+    // The rules a level rests on: the barrier that blocks arrows, and the boss with its teleport.
     public class RuleTests
     {
         static Arrow Shoot(Vector3 target)
@@ -39,7 +39,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void AnArrowThroughTheBossTeleportZoneMovesTheBoss()
+        public void TheBossComesOnTheCampaignScreenWithItsNameAndHealthBarAndItsTeleportZoneMovesIt()
         {
             Player.StartPlayed();
             Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
@@ -50,6 +50,10 @@ namespace Game.Tests
                 Player.Do("wait 1");
             }
             Player.Do("wait 3");
+            string screen = Player.Do("show");
+            Assert.Contains("modeCampainPanel\n  item\n    healImgModeCampainPanel [heal]\n    shieldImgModeCampainPanel [shield]\n", screen);
+            Assert.Contains("  animBoss\n    nameBoss \"Knight\"\n    healthBarModeCampainPanel fill 1.00\n  scoreTxtModeCampainPanel", screen);
+            Assert.Contains("  levelTxtModeCampainPanel \"Level 1\"", screen);
             BossController boss = Object.FindObjectOfType<BossController>();
             boss.checkTeleport.SetActive(true);
             Vector3 before = boss.transform.position;

@@ -19,7 +19,8 @@ namespace UnityEngine.UI
         public enum Type { Simple, Sliced, Tiled, Filled }
         public Sprite sprite;
         public Type type;
-        public float fillAmount = 1;
+        [SerializeField] float fill = 1;
+        public float fillAmount { get => fill; set => fill = Mathf.Clamp01(value); }
     }
 
     public class RawImage : MaskableGraphic { public Texture texture; }
