@@ -242,6 +242,7 @@ namespace Play
             Transform watch = ui.watchAdsBonusPanel.transform;
             Many(ui, "bowParentWatchAdsBonusPanel", 5, watch, true);
             Many(ui, "glowBtntWatchAdsBonusPanel", 5, watch, false);
+            foreach (GameObject glow in ui.glowBtntWatchAdsBonusPanel) Picture(glow, "glow");
             Many(ui, "btnTabWatchAdsBonusPanel", 5, watch, true, typeof(TweenUI), typeof(Image));
             Many(ui, "claimTabWatchAdsBonusPanel", 5, watch, false);
             Many(ui, "unClaimTabWatchAdsBonusPanel", 5, watch, true);

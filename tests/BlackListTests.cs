@@ -49,5 +49,18 @@ namespace Game.Tests
             Assert.False(UIManager.instance.completeBlackListPanel.activeSelf);
             Assert.Equal(0, Host.Errors);
         }
+
+        [Fact]
+        public void AfterTheFiveDayBonusTheBlocksLastWinStillOpensItsCompletion()
+        {
+            Player.StartPlayed(3);
+            PlayerPrefs.SetInt("Day", 5);
+            Player.Restart();
+            Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
+            Player.WinLevel();
+            Player.Do("wait 1");
+            Assert.True(UIManager.instance.completeBlackListPanel.activeSelf);
+            Assert.Equal(4, PlayerPrefs.GetInt("StartLv"));
+        }
     }
 }

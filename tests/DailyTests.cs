@@ -29,18 +29,20 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void ADoneMissionShowsAsDoneAndClaimingItPaysItsGoldAndScore()
+        public void DoneMissionsShowAsDoneAndClaimingThemHalfASecondApartPaysBoth()
         {
             Player.StartPlayed();
             PlayerPrefs.SetInt("PlayMode2PlayerNTime", 1);
+            PlayerPrefs.SetInt("ShareGameNTime", 1);
             Player.Restart();
             Player.Do("press DailyBonusManager.PressedBtnMissionMainPanel");
             Assert.Contains("Play 2-player mode 1 times<color=green>(1/1)</color>", DailyBonusManager.instance.contentMission[4].text);
             Assert.Equal(1, PlayerPrefsX.GetIntArray("Day1")[4]);
-            Player.Do("press DailyBonusManager.PressedGetGoldMission 4", "wait 3");
+            Player.Do("press DailyBonusManager.PressedGetGoldMission 4", "wait 0.5", "press DailyBonusManager.PressedGetGoldMission 3", "wait 3");
             Assert.Equal(2, PlayerPrefsX.GetIntArray("Day1")[4]);
-            Assert.Equal("20/1000", DailyBonusManager.instance.progressRewardTxt.text);
-            Assert.Equal(30, ObscuredPrefs.GetInt("Gold"));
+            Assert.Equal("40/1000", DailyBonusManager.instance.progressRewardTxt.text);
+            Assert.Equal(60, ObscuredPrefs.GetInt("Gold"));
+            Assert.False(UIManager.instance.EffectGoldGiftPanel.activeSelf);
         }
 
         [Fact]
@@ -90,6 +92,21 @@ namespace Game.Tests
             Player.Do("press UIManager.PressedEquipGetVideoRewardPanel");
             Assert.Equal(bow, PlayerPrefs.GetInt("CurBow"));
             Assert.True(UIManager.instance.watchAdsBonusPanel.activeSelf);
+        }
+
+        [Fact]
+        public void OnANewDayTheWatchAdsLadderOpensAndPaysTierZero()
+        {
+            Player.StartPlayed();
+            PlayerPrefs.SetInt("CountWatchAdsBonus", 2);
+            PlayerPrefs.SetString("LastOpenDayMission", Yesterday);
+            Player.Restart();
+            Assert.True(UIManager.instance.watchAdsBonusPanel.activeSelf);
+            Assert.True(UIManager.instance.glowBtntWatchAdsBonusPanel[0].activeSelf);
+            Assert.False(UIManager.instance.glowBtntWatchAdsBonusPanel[2].activeSelf);
+            Player.Do("press UIManager.PressedWatchAdsBonusBtn", "wait 2");
+            Assert.Equal(1, PlayerPrefs.GetInt("Heal"));
+            Assert.Equal(35, ObscuredPrefs.GetInt("Gold"));
         }
 
         [Fact]

@@ -93,7 +93,6 @@ public class GameController : MonoBehaviour
         isPlayTutorial = PlayerPrefs.GetInt("IsPlayTutorial");
         bestScore = PlayerPrefs.GetInt("BestScore");
         score = PlayerPrefs.GetInt("CurScore");
-        countWatchAdsBonus = PlayerPrefs.GetInt("CountWatchAdsBonus");
 
         rdBG = Random.Range(0, bg.Length);
         height = Camera.main.orthographicSize;

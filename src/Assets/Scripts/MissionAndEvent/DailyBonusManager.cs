@@ -72,6 +72,10 @@ public class DailyBonusManager : MonoBehaviour
             UpdateDateData();
             okBtn.SetActive(false);
         }
+        else if (GameController.instance.level > GameController.instance.endLv)
+        {
+            UIManager.instance.OnCompleteBlackListPanel(true);
+        }
     }
 
     public void UpdateDateData()

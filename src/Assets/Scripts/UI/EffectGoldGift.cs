@@ -5,16 +5,27 @@ public class EffectGoldGift : MonoBehaviour
 {
     [SerializeField]
     float timeEffect = 1.5f;
+    int effectCount;
 
-    void OnEnable()
+    // Each gift shows its "+N" and plays the gold effect; each is credited once, timeEffect later.
+    void Update()
     {
-        StartCoroutine(CreditGold());
+        if (UIManager.instance.effectGoldGoldGift.isPlaying)
+        {
+            UIManager.instance.effectGoldGoldGift.Stop();
+            StartCoroutine(CreditGold(int.Parse(UIManager.instance.goldAddEffectGoldGift.text)));
+        }
     }
 
-    IEnumerator CreditGold()
+    IEnumerator CreditGold(int gold)
     {
+        effectCount++;
         yield return new WaitForSeconds(timeEffect);
-        UIManager.instance.RunEffectGold(int.Parse(UIManager.instance.goldAddEffectGoldGift.text), true);
-        gameObject.SetActive(false);
+        UIManager.instance.RunEffectGold(gold, true);
+        effectCount--;
+        if (effectCount == 0)
+        {
+            gameObject.SetActive(false);
+        }
     }
 }
