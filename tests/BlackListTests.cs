@@ -19,14 +19,20 @@ namespace Game.Tests
             Assert.False(rows.GetChild(1).GetChild(0).GetChild(2).gameObject.activeSelf);
         }
 
-        [Fact]
-        public void BeatingTheBlocksLastBossSpinsToAGiftAndDealsANewBlock()
+        // Level 3 ends the first block (1..3); the saved pref decides the way the game takes after the session's first win.
+        static void WinTheBlocksLastLevel(string pref, int value)
         {
             Player.StartPlayed(3);
-            PlayerPrefs.SetInt("IsFirstGetGift", 1);
+            PlayerPrefs.SetInt(pref, value);
             Player.Restart();
             Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
             Player.WinLevel();
+        }
+
+        [Fact]
+        public void BeatingTheBlocksLastBossSpinsToAGiftAndDealsANewBlock()
+        {
+            WinTheBlocksLastLevel("IsFirstGetGift", 1);
             int gold = GameController.instance.gold;
             Player.Do("wait 4");
             Assert.True(UIManager.instance.completeBlackListPanel.activeSelf);
@@ -53,11 +59,7 @@ namespace Game.Tests
         [Fact]
         public void AfterTheFiveDayBonusTheBlocksLastWinStillOpensItsCompletion()
         {
-            Player.StartPlayed(3);
-            PlayerPrefs.SetInt("Day", 5);
-            Player.Restart();
-            Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
-            Player.WinLevel();
+            WinTheBlocksLastLevel("Day", 5);
             Player.Do("wait 1");
             Assert.True(UIManager.instance.completeBlackListPanel.activeSelf);
             Assert.Equal(4, PlayerPrefs.GetInt("StartLv"));
