@@ -8,6 +8,9 @@ namespace Play
 {
     public static partial class Scenes
     {
+        // The layer of the characters' parts, shields, helmets and arrows: the one a bomb arrow's blast looks in.
+        const int PlayerAndArrow = 8;
+
         // Body parts: the torso's rigidbody sits at the chest, its collider reaching down to the hips.
         static GameObject Character<T>(string name, string tag, int hp) where T : StickMan
         {
@@ -65,6 +68,7 @@ namespace Play
             man.speed = 2;
             man.effectShield = Go("Shield", body.transform, typeof(Shield), typeof(CircleCollider2D), typeof(Rigidbody2D));
             man.effectShield.tag = "Shield";
+            man.effectShield.layer = PlayerAndArrow;
             man.effectShield.transform.localPosition = new Vector3(0, 2.6f, 0);
             man.effectShield.GetComponent<Shield>().stickMan = man;
             man.effectShield.GetComponent<CircleCollider2D>().radius = 3.2f;
@@ -90,6 +94,7 @@ namespace Play
         {
             GameObject g = Bone(name, parent, pos);
             g.tag = tag;
+            g.layer = PlayerAndArrow;
             g.AddComponent<BodyPart>().stickMan = parent.root.GetComponent<StickMan>();
             return g;
         }
@@ -170,6 +175,7 @@ namespace Play
                 b.isFireArrow = i % 6 == 3;
                 b.isIceArrow = i % 6 == 4;
                 b.isBombArrow = i % 6 == 5;
+                b.isAddItem = true;
                 b.timeDie = 2;
                 b.timeFreeze = 2;
                 b.damageFreeze = 0.5f;
@@ -193,6 +199,7 @@ namespace Play
         {
             GameObject a = Host.Asset(Go(name, null, typeof(Arrow), typeof(Rigidbody2D), typeof(BoxCollider2D), typeof(TrailRenderer), typeof(AudioSource)));
             a.tag = "Arrow";
+            a.layer = PlayerAndArrow;
             a.GetComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
             BoxCollider2D c = a.GetComponent<BoxCollider2D>();
             c.isTrigger = true;
@@ -201,7 +208,7 @@ namespace Play
             Arrow arrow = a.GetComponent<Arrow>();
             arrow.trailRenderer = a.GetComponent<TrailRenderer>();
             arrow.gravity = 20;
-            arrow.layerPlayerAndArrow = 1;
+            arrow.layerPlayerAndArrow = 1 << PlayerAndArrow;
             Set(arrow, "timeReset", 2f);
             Go("Tip", a.transform, typeof(SpriteRenderer)).transform.localPosition = new Vector3(0.6f, 0, 0);
             Go("Tail", a.transform, typeof(SpriteRenderer)).transform.localPosition = new Vector3(-0.6f, 0, 0);
@@ -225,6 +232,7 @@ namespace Play
                 oc.outfitUI = Picture(Host.Asset(Ui("OutfitUI" + i, null)), "outfit" + i).gameObject;
                 GameObject helmet = Go("Helmet", o.transform, typeof(SpriteRenderer), typeof(Rigidbody2D), typeof(Helmet), typeof(BoxCollider2D));
                 helmet.tag = "Helmet";
+                helmet.layer = PlayerAndArrow;
                 helmet.transform.localPosition = new Vector3(0, 5.3f, 0);
                 helmet.GetComponent<Rigidbody2D>().constraints = RigidbodyConstraints2D.FreezeAll;
                 helmet.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 0.8f);

@@ -69,6 +69,20 @@ namespace Game.Tests
             Assert.True(Player.Target().curHp < Player.Target().hp);
         }
 
+        [Fact]
+        public void ABombBowsTwinArrowsHitAndBlastTheEnemy()
+        {
+            Player.StartPlayed();
+            PlayerPrefs.SetString("BowUnlocked", "0,17");
+            PlayerPrefs.SetInt("CurBow", 17);
+            Player.Restart();
+            Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
+            StickMan enemy = Player.Target();
+            Player.Do(Player.AimAt(enemy.bodyPart[1].transform.position + Vector3.down), "wait 2");
+            Assert.True(enemy.isDie);
+            Assert.Equal(0, Host.Errors);
+        }
+
         [Theory]
         [InlineData(2, 0, 1, 0)]
         [InlineData(0, 250, 0, 50)]

@@ -8,7 +8,7 @@ namespace Game.Tests
 {
     public class DailyTests
     {
-        static string Yesterday => DateTime.Now.Date.AddDays(-1).ToString();
+        static string Yesterday => DateTime.Now.Date.AddDays(-1).ToString(System.Globalization.CultureInfo.InvariantCulture);
 
         [Fact]
         public void TheDayTwoGiftComesAfterTheFirstGameAndItsGoldIsCredited()
@@ -46,7 +46,7 @@ namespace Game.Tests
         }
 
         [Fact]
-        public void FromTheEighthDayTheWeekMissionsTakeOver()
+        public void FromTheEighthDayTheWeekMissionsTakeOverAndAnEarlierDayPaysItsOwnMission()
         {
             Player.StartPlayed();
             PlayerPrefs.SetInt("DayMission", 7);
@@ -58,6 +58,14 @@ namespace Game.Tests
             Player.Do("press DailyBonusManager.PressedBtnMissionMainPanel");
             Assert.StartsWith("Unlock the", DailyBonusManager.instance.contentMission[1].text);
             Assert.StartsWith("Complete all missions of day", DailyBonusManager.instance.contentMission[5].text);
+
+            PlayerPrefs.SetInt("DayMission", 9);
+            PlayerPrefsX.SetIntArray("Day1", new[] { 1, 0, 0, 0, 0, 0 });
+            PlayerPrefsX.SetIntArray("Day1Week", new[] { 0, 0, 0, 0, 0, 0 });
+            PlayerPrefsX.SetIntArray("Day2Week", new[] { 1, 0, 0, 0, 0, 0 });
+            Player.Restart();
+            Player.Do("press DailyBonusManager.PressedBtnMissionMainPanel", "press DailyBonusManager.LoadDataMission 0", "press DailyBonusManager.PressedGetGoldMission 0", "wait 3");
+            Assert.Equal(60, ObscuredPrefs.GetInt("Gold"));
         }
 
         [Fact]

@@ -4,7 +4,7 @@ using Xunit;
 
 namespace Game.Tests
 {
-    // The rules a level rests on: the barrier that blocks arrows, and the boss with its teleport.
+    // The rules a level rests on: the barrier that blocks arrows, and the boss with its damage and teleport.
     public class RuleTests
     {
         static Arrow Shoot(Vector3 target)
@@ -42,6 +42,8 @@ namespace Game.Tests
         public void TheBossComesOnTheCampaignScreenWithItsNameAndHealthBarAndItsTeleportZoneMovesIt()
         {
             Player.StartPlayed();
+            PlayerPrefs.SetString("BowBoss", "6,1,2");
+            Player.Restart();
             Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 1");
             for (int i = 0; i < 40 && !Manager.instance.isSpawnBoss; i++)
             {
@@ -55,6 +57,7 @@ namespace Game.Tests
             Assert.Contains("  animBoss\n    nameBoss \"Knight\"\n    healthBarModeCampainPanel fill 1.00\n  scoreTxtModeCampainPanel", screen);
             Assert.Contains("  levelTxtModeCampainPanel \"Level 1\"", screen);
             BossController boss = Object.FindObjectOfType<BossController>();
+            Assert.Equal(Manager.instance.damageBoss / 1.5f, boss.damage, 3);
             boss.checkTeleport.SetActive(true);
             Vector3 before = boss.transform.position;
             Player.Do(Player.AimAt(boss.checkTeleport.transform.position + new Vector3(-2.5f, 2.5f, 0)), "wait 1.5");

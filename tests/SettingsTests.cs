@@ -68,7 +68,7 @@ namespace Game.Tests
             Assert.Equal(100, ObscuredPrefs.GetInt("Gold"));
             Assert.Equal(3, PlayerPrefs.GetInt("ShareGameNTime"));
             Assert.Contains("open url: https://www.facebook.com/", said.ToString());
-            Assert.Contains("open url: https://www.instagram.com/", said.ToString());
+            Assert.Equal(2, said.ToString().Split("open url: https://play.google.com/store/apps/details?id=").Length - 1);
         }
     }
 }

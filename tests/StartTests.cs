@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Play;
@@ -38,6 +39,24 @@ namespace Game.Tests
             Assert.Equal(7, PlayerPrefs.GetInt("Level"));
             Assert.Equal(250, ObscuredPrefs.GetInt("Gold"));
             Assert.Equal(7, GameController.instance.level);
+        }
+
+        [Fact]
+        public void ANewRegionSettingOnTheSameDayStartsNoNewDay()
+        {
+            CultureInfo region = CultureInfo.CurrentCulture;
+            try
+            {
+                CultureInfo.CurrentCulture = new CultureInfo("en-US");
+                Player.StartPlayed();
+                PlayerPrefs.SetInt("CountGiftNoel1", 2);
+                CultureInfo.CurrentCulture = new CultureInfo("th-TH");
+                Player.Restart();
+                Assert.Equal(0, Host.Errors);
+                Assert.Equal(1, PlayerPrefs.GetInt("DayMission"));
+                Assert.Equal(2, PlayerPrefs.GetInt("CountGiftNoel1"));
+            }
+            finally { CultureInfo.CurrentCulture = region; }
         }
     }
 }

@@ -68,6 +68,20 @@ namespace Game.Tests
         }
 
         [Fact]
+        public void AnOlderSaveWithFewerBowsAndOutfitsKeepsTheirLevels()
+        {
+            Player.StartPlayed();
+            PlayerPrefsX.SetIntArray("BowLevel", new[] { 2, 0, 1 });
+            PlayerPrefsX.SetIntArray("OutfitLevel", new[] { 1 });
+            Player.Restart();
+            Assert.Equal(new[] { 2, 0, 1 }, PlayerPrefsX.GetIntArray("BowLevel").Take(3));
+            Assert.Equal(35, PlayerPrefsX.GetIntArray("BowLevel").Length);
+            Assert.Equal(1, PlayerPrefsX.GetIntArray("OutfitLevel")[0]);
+            Player.Do("press UIManager.PressedModeCampainBtnMainPanel", "wait 0.5");
+            Assert.Equal(1.6f, Manager.instance.player1.bow.damage, 3);
+        }
+
+        [Fact]
         public void AnOutfitBoughtWithGoldIsWornAndUpgraded()
         {
             StartWith(2000);

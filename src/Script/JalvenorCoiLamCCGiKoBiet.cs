@@ -68,7 +68,7 @@ public class JalvenorCoiLamCCGiKoBiet : MonoBehaviour
     {
         GameController.instance.countArrow += countArrowFire;
 
-        if (GameController.instance.countArrow == arrowFire)
+        if (GameController.instance.countArrow >= arrowFire && GameController.instance.countArrow - countArrowFire < arrowFire)
         {
             DemCungBanRaLamCCAk();
         }

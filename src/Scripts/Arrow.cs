@@ -412,8 +412,8 @@ public class Arrow : MonoBehaviour {
         {
             if (!player.CompareTag("Shield"))
             {
-                StickMan stickMan = player.GetComponent<BodyPart>().stickMan;
-                if (!stickMan.isDie)
+                StickMan stickMan = player.GetComponent<BodyPart>() != null ? player.GetComponent<BodyPart>().stickMan : null;
+                if (stickMan != null && !stickMan.isDie)
                 {
                     stickMan.GetBomb(damage);
                 }

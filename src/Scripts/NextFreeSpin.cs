@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.UI;
 
@@ -25,9 +26,9 @@ public class NextFreeSpin : MonoBehaviour
         SetNumFreeSpin(value);
         if (PlayerPrefs.GetString("time") != null && PlayerPrefs.GetString("time") != string.Empty)
         {
-            Debug.Log(DateTime.ParseExact(PlayerPrefs.GetString("time"), format, null));
+            Debug.Log(DateTime.ParseExact(PlayerPrefs.GetString("time"), format, CultureInfo.InvariantCulture));
             Debug.Log(DateTime.Now);
-            DateTime time_ = DateTime.ParseExact(PlayerPrefs.GetString("time"), format, null);
+            DateTime time_ = DateTime.ParseExact(PlayerPrefs.GetString("time"), format, CultureInfo.InvariantCulture);
             DateTime curent = DateTime.Now;
             int result = DateTime.Compare(time_, curent);
             Debug.Log(result);
@@ -86,7 +87,7 @@ public class NextFreeSpin : MonoBehaviour
         int seconds = temp;
 
         TimeSpan timeSpan = new TimeSpan(0, hours, minutes, seconds);
-        PlayerPrefs.SetString("time", DateTime.Now.Subtract(timeSpan).ToString(format));
+        PlayerPrefs.SetString("time", DateTime.Now.Subtract(timeSpan).ToString(format, CultureInfo.InvariantCulture));
     }
 
     IEnumerator CountDownNextFreeSpin()
@@ -116,6 +117,7 @@ public class NextFreeSpin : MonoBehaviour
                 {
                     countDownValue = 3600 * 8;
                     SetNumFreeSpin(value_);
+                    SetNewTimeline(0);
                 }
             }
         }

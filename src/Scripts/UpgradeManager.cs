@@ -24,13 +24,13 @@ public class UpgradeManager : MonoBehaviour {
 		outfitLevel =PlayerPrefsX.GetIntArray("OutfitLevel"); ;
 		if (outfitLevel.Length < GameController.instance.outfitOfPlayers.Length)
 		{
-			outfitLevel = new int[GameController.instance.outfitOfPlayers.Length];
+			System.Array.Resize(ref outfitLevel, GameController.instance.outfitOfPlayers.Length);
 			PlayerPrefsX.SetIntArray("OutfitLevel", outfitLevel);
 		}
 		bowLevel = PlayerPrefsX.GetIntArray("BowLevel");
 		if (bowLevel.Length < GameController.instance.bows.Length)
 		{
-			bowLevel = new int[GameController.instance.bows.Length];
+			System.Array.Resize(ref bowLevel, GameController.instance.bows.Length);
 			PlayerPrefsX.SetIntArray("BowLevel", bowLevel);
 		}
 	}

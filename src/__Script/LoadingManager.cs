@@ -25,7 +25,7 @@ public class LoadingManager : MonoBehaviour
             PlayerPrefsX.SetIntArray("BowUnlocked", ids.ToArray());
             PlayerPrefs.SetInt("IsFirstPlay", 1);
             PlayerPrefs.SetInt("Day", 0);
-            PlayerPrefs.SetString("LastOpenDay", System.DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDay", System.DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
             PlayerPrefs.SetInt("Sound", 1);
             PlayerPrefs.SetInt("Audio", 1);
             PlayerPrefs.SetInt("Level", 1);

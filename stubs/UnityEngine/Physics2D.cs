@@ -126,7 +126,7 @@ namespace UnityEngine
             => OverlapCircleAll(point, radius, layerMask).FirstOrDefault();
 
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask)
-            => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (layerMask & 1 << c.gameObject.layer) != 0)
+            => Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled && (c.attachedRigidbody == null || c.attachedRigidbody.simulated) && (layerMask & 1 << c.gameObject.layer) != 0)
                 .Where(c => { Vector2 d = c.Center - point, e = c.Extents; return Mathf.Max(0, Mathf.Abs(d.x) - e.x) * Mathf.Max(0, Mathf.Abs(d.x) - e.x) + Mathf.Max(0, Mathf.Abs(d.y) - e.y) * Mathf.Max(0, Mathf.Abs(d.y) - e.y) <= radius * radius; })
                 .ToArray();
     }

@@ -147,6 +147,7 @@ namespace UnityEngine
     {
         public Vector2 position, deltaPosition;
         public TouchPhase phase;
+        public int fingerId;
     }
 
     public class Camera : Behaviour

@@ -63,5 +63,6 @@ public static class GamePlayProcess
         {
             action(true);
         }
+        www.Dispose();
     }
 }

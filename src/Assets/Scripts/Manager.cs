@@ -384,7 +384,7 @@ public class Manager : MonoBehaviour
         {
             damage /= 1.5f;
         }
-        bossStickMan.GetComponent<BossController>().OnStart(damageBoss, hpBoss);
+        bossStickMan.GetComponent<BossController>().OnStart(damage, hpBoss);
         bossStickMan.GetComponent<StickMan>().isPlayer = false;
         bossStickMan.GetComponent<StickMan>().isMove = isMove;
         bossStickMan.GetComponent<StickMan>().isJump = true;

@@ -10,6 +10,7 @@ public class PlayerController : StickMan
 
     [SerializeField]
     private int indexTouch;
+    private int fingerIdTouch;
 
     public GameObject tay0;
     public GameObject tay1;
@@ -219,6 +220,7 @@ public class PlayerController : StickMan
                                     bow.isInitial = true;
 
                                     indexTouch = Input.touchCount - 1;
+                                    fingerIdTouch = Input.touches[indexTouch].fingerId;
                                     startTouchMode2Player = TempPos;
                                     Vector3 pos2 = Camera.main.ScreenToWorldPoint(Input.touches[indexTouch].position);
                                     isClick = true;
@@ -239,6 +241,7 @@ public class PlayerController : StickMan
                                     bow.isInitial = true;
 
                                     indexTouch = Input.touchCount - 1;
+                                    fingerIdTouch = Input.touches[indexTouch].fingerId;
                                     startTouchMode2Player = TempPos;
 
                                     Vector3 pos2 = Camera.main.ScreenToWorldPoint(Input.touches[indexTouch].position);
@@ -257,9 +260,11 @@ public class PlayerController : StickMan
 
                             if (isClick)
                             {
-                                if (indexTouch == Input.touchCount)
+                                indexTouch = Array.FindIndex(Input.touches, t => t.fingerId == fingerIdTouch);
+                                if (indexTouch < 0)
                                 {
-                                    indexTouch--;
+                                    isClick = false;
+                                    return;
                                 }
 
                                 Vector3 pos = Camera.main.ScreenToWorldPoint(Input.touches[indexTouch].position);
@@ -341,15 +346,18 @@ public class PlayerController : StickMan
                 ReleaseOutfit();
                 int bonusScore = 1;
 
-                if ((transform.position.x < 0 && GameController.instance.control == 0) || (transform.position.x > 0 && GameController.instance.control == 1))
+                if (GameController.instance.modePlay == Mode.PvP)
                 {
-                    GameController.instance.score1 += bonusScore;
-                    UIManager.instance.SetScoreTxtPlayer(true);
-                }
-                else if ((transform.position.x < 0 && GameController.instance.control == 1) || (transform.position.x > 0 && GameController.instance.control == 0))
-                {
-                    GameController.instance.score2 += bonusScore;
-                    UIManager.instance.SetScoreTxtPlayer(false);
+                    if ((transform.position.x < 0 && GameController.instance.control == 0) || (transform.position.x > 0 && GameController.instance.control == 1))
+                    {
+                        GameController.instance.score2 += bonusScore;
+                        UIManager.instance.SetScoreTxtPlayer(false);
+                    }
+                    else if ((transform.position.x < 0 && GameController.instance.control == 1) || (transform.position.x > 0 && GameController.instance.control == 0))
+                    {
+                        GameController.instance.score1 += bonusScore;
+                        UIManager.instance.SetScoreTxtPlayer(true);
+                    }
                 }
 
                 StartCoroutine(DestroyGameObject());

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -205,7 +206,7 @@ public class NoelManager : MonoBehaviour
         }
         else
         {
-            var lastOpenedDate = DateTime.Parse(PlayerPrefs.GetString("LastOpenDayNoel", DateTime.Now.Date.ToString()));
+            var lastOpenedDate = DateTime.Parse(PlayerPrefs.GetString("LastOpenDayNoel", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture)), CultureInfo.InvariantCulture);
             var currentDate = DateTime.Now.Date;
             lastOpenedDays = (currentDate - lastOpenedDate).Days;
         }
@@ -217,7 +218,7 @@ public class NoelManager : MonoBehaviour
             PlayerPrefs.SetInt("CountGiftNoel3", 0);
 
             PlayerPrefs.SetInt("CountGiftNoelIngame", 0);
-            PlayerPrefs.SetString("LastOpenDayNoel", DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDayNoel", DateTime.Now.Date.ToString(CultureInfo.InvariantCulture));
         }
     }
 
@@ -240,7 +241,7 @@ public class NoelManager : MonoBehaviour
 
         if (!isGiftCollected1)
         {
-            PlayerPrefs.SetFloat("TimeGift1", PlayerPrefs.GetFloat("TimeGift1") + Time.fixedDeltaTime);
+            PlayerPrefs.SetFloat("TimeGift1", PlayerPrefs.GetFloat("TimeGift1") + Time.deltaTime);
 
             if (UIManager.instance.mainPanel.activeSelf == true)
             {
@@ -308,7 +309,7 @@ public class NoelManager : MonoBehaviour
 
         if (!isGiftCollected2)
         {
-            PlayerPrefs.SetFloat("TimeGift2", PlayerPrefs.GetFloat("TimeGift2") + Time.fixedDeltaTime);
+            PlayerPrefs.SetFloat("TimeGift2", PlayerPrefs.GetFloat("TimeGift2") + Time.deltaTime);
 
             if (UIManager.instance.mainPanel.activeSelf == true)
             {
@@ -377,7 +378,7 @@ public class NoelManager : MonoBehaviour
 
         if (!isGiftCollected3)
         {
-            PlayerPrefs.SetFloat("TimeGift3", PlayerPrefs.GetFloat("TimeGift3") + Time.fixedDeltaTime);
+            PlayerPrefs.SetFloat("TimeGift3", PlayerPrefs.GetFloat("TimeGift3") + Time.deltaTime);
 
             if (UIManager.instance.mainPanel.activeSelf == true)
             {

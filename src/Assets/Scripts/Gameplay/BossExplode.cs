@@ -87,11 +87,12 @@ public class BossExplode : MonoBehaviour
     {
         while (true)
         {
-            if(max > listObjBossExplode.Count)
+            int maxExplode = max;
+            if (maxExplode > listObjBossExplode.Count)
             {
-                max = listObjBossExplode.Count;
+                maxExplode = listObjBossExplode.Count;
             }
-            int temp = UnityEngine.Random.Range(min, max);
+            int temp = UnityEngine.Random.Range(min, maxExplode);
             if (temp == 0) temp = 1;
             for (int i = 0; i < temp; i++)
             {
@@ -124,11 +125,12 @@ public class BossExplode : MonoBehaviour
     {
         while (true)
         {
-            if (max > listObjBossExplodeGun.Count)
+            int maxGun = max;
+            if (maxGun > listObjBossExplodeGun.Count)
             {
-                max = listObjBossExplodeGun.Count;
+                maxGun = listObjBossExplodeGun.Count;
             }
-            int temp = UnityEngine.Random.Range(min, max);
+            int temp = UnityEngine.Random.Range(min, maxGun);
             if (temp == 0) temp = 1;
             for (int i = 0; i < temp; i++)
             {

@@ -87,7 +87,7 @@ public class DailyBonusManager : MonoBehaviour
         }
         else
         {
-            System.DateTime lastOpenDay = System.DateTime.Parse(PlayerPrefs.GetString("LastOpenDay", System.DateTime.Now.Date.ToString()));
+            System.DateTime lastOpenDay = System.DateTime.Parse(PlayerPrefs.GetString("LastOpenDay", System.DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
 
             System.DateTime currentDay = System.DateTime.Now.Date;
             lastOpenedDays = (currentDay - lastOpenDay).Days;
@@ -108,7 +108,7 @@ public class DailyBonusManager : MonoBehaviour
 
             dailyBonusPanel.SetActive(true);
             PlayerPrefs.SetInt("Day", PlayerPrefs.GetInt("Day") + 1);
-            PlayerPrefs.SetString("LastOpenDay", System.DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDay", System.DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
 
             for (int i = 0; i < 5; i++)
             {
@@ -227,7 +227,7 @@ public class DailyBonusManager : MonoBehaviour
         }
         else
         {
-            System.DateTime nextTime = System.DateTime.Parse(PlayerPrefs.GetString("LastOpenDayMission", System.DateTime.Now.Date.ToString()));
+            System.DateTime nextTime = System.DateTime.Parse(PlayerPrefs.GetString("LastOpenDayMission", System.DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture)), System.Globalization.CultureInfo.InvariantCulture);
             System.DateTime curTime = System.DateTime.Now.Date;
 
             lastOpenedDaysMission = (curTime - nextTime).Days;
@@ -239,7 +239,7 @@ public class DailyBonusManager : MonoBehaviour
         {
             curDay += 1;
             PlayerPrefs.SetInt("DayMission", curDay);
-            PlayerPrefs.SetString("LastOpenDayMission", System.DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDayMission", System.DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
             if (curDay % 7 == 1 && curDay > 7)
             {
                 SetNewMission();
@@ -251,7 +251,7 @@ public class DailyBonusManager : MonoBehaviour
         {
             curDay = 8;
             PlayerPrefs.SetInt("DayMission", curDay);
-            PlayerPrefs.SetString("LastOpenDayMission", System.DateTime.Now.Date.ToString());
+            PlayerPrefs.SetString("LastOpenDayMission", System.DateTime.Now.Date.ToString(System.Globalization.CultureInfo.InvariantCulture));
             SetNewMission();
         }
 
@@ -386,7 +386,7 @@ public class DailyBonusManager : MonoBehaviour
         else
         {
             int contentWeekIndex = 0;
-            switch (curDay % 7 + temp * 7)
+            switch (curMissionDay + 1)
             {
                 case 1:
                     contentWeekIndex = PlayerPrefsX.GetIntArray("Day1Week")[mission];
@@ -2062,6 +2062,7 @@ public class DailyBonusManager : MonoBehaviour
             }
             yield return new WaitForSeconds(0.02f);
         }
+        progressRewardTxt.text = curProgress + "/1000";
 
         if (PlayerPrefs.GetInt("IsRewarded") == 0)
         {

@@ -72,8 +72,8 @@ public class SkeletonAnimController : MonoBehaviour {
             bow = "bowl/bow" + idBow;
         }
 
-        skeletonGraphic.Skeleton.SetSkin(skin);
-        skeletonGraphic.Skeleton.SetAttachment(attachments [0].slot, arrow);
-        skeletonGraphic.Skeleton.SetAttachment(attachments [1].slot, bow);
+        anim.Skeleton.SetSkin(skin);
+        anim.Skeleton.SetAttachment(attachments [0].slot, arrow);
+        anim.Skeleton.SetAttachment(attachments [1].slot, bow);
     }
 }

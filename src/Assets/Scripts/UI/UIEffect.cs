@@ -8,11 +8,11 @@ public class UIEffect : MonoBehaviour {
     }
 
      public void EffectClickDownModeCampain (Transform obj) {
-        obj.localScale = new Vector3 (0.9f, 0.9f, 0);
+        obj.localScale = new Vector3 (0.9f, 0.9f, 1);
     }
 
     public void EffectClickDownMode2Player (Transform obj) {
-        obj.localScale = new Vector3 (0.9f, 0.9f, 0);
+        obj.localScale = new Vector3 (0.9f, 0.9f, 1);
     }
 
     public void EffectClickUpButton (Transform obj) {

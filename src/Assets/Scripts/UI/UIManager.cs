@@ -1611,6 +1611,7 @@ public class UIManager : MonoBehaviour {
     {
         int outfitOrder = 0;
         newOutfits.Clear();
+        outfitLockeds.Clear();
         foreach (Transform item in contentOutfitPanel)
         {
             if(item.childCount > 2) {
@@ -2111,7 +2112,7 @@ public class UIManager : MonoBehaviour {
     public void SetValueInfoBowSelecetedBowStorePanel(int ID, bool isUpgrade)
     {
         float hp = 6;
-        if (GameController.instance.currentOutfit >= 0 && UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit] > 0)
+        if (GameController.instance.currentOutfit >= 0)
         {
             hp += Manager.instance.outfitOfPlayers[GameController.instance.currentOutfit].outfit.GetComponent<OufitController>().hpAdded;
             hp += Manager.instance.outfitOfPlayers[GameController.instance.currentOutfit].outfit.GetComponent<OufitController>().hpUpgraded * UpgradeManager.instance.outfitLevel[GameController.instance.currentOutfit];
@@ -2737,7 +2738,7 @@ public class UIManager : MonoBehaviour {
         SetScoreTxtWinGameModeCampain();
         SetLevelTxtWinGameModeCampain();
         SetLevelTxtMainPanel();
-        mode2PlayerPanel.SetActive(false);
+        modeCampainPanel.SetActive(false);
         endWinModeCampainPanel.SetActive(true);
         nameNextBossEndWinGameModeCampain.text = Manager.instance.outfitOfPlayers[outfitBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].outfit.GetComponent<OufitController>().nameOutfit;
         animEndWinGame.SetSkinAndWeapon(Manager.instance.outfitOfPlayers[outfitBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].outfit.GetComponent<OufitController>().idAnim, Manager.instance.bows[bowBlackLists[(GameController.instance.level - GameController.instance.startLv) % (GameController.instance.endLv - GameController.instance.startLv + 1)]].GetComponent<BowScript>().idAnim);
@@ -2770,7 +2771,7 @@ public class UIManager : MonoBehaviour {
         onShared.AddListener(() => {
             PlayerPrefs.SetInt("ShareGameNTime", PlayerPrefs.GetInt("ShareGameNTime") + 1);
         });
-        BridgeController.instance.ShowInstagram(onShared);
+        BridgeController.instance.ShareGame(onShared);
     }
 
     public void PressedAdsBtnWinGameModeCampain()
@@ -3086,7 +3087,8 @@ public class UIManager : MonoBehaviour {
             for (int i = 0; i < coinAdd; i++)
             {
                 yield return new WaitForSeconds(.025f);
-                SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.coinAdd, Manager.instance.audioGold);
+                if (isSound)
+                    SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.coinAdd, Manager.instance.audioGold);
                 gold++;
                 SetGoldTxtMainPanel(gold);
             }
@@ -3096,7 +3098,8 @@ public class UIManager : MonoBehaviour {
             for (int i = 0; i < 10; i++)
             {
                 yield return new WaitForSeconds(.025f);
-                SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.coinAdd, Manager.instance.audioGold); 
+                if (isSound)
+                    SoundAndAudioManager.instance.SetAudioOther(SoundAndAudioManager.instance.coinAdd, Manager.instance.audioGold); 
                 if (i == 9)
                 {
                     gold += coinAdd - (coinAdd / 10) * 9;
@@ -3576,7 +3579,7 @@ public class UIManager : MonoBehaviour {
 
     public void OnStartGetVideoRewardPanel() {
         if (bowParentGetVideoRewardPanel.childCount > 0) {
-            Destroy(newBowGetNewWeaponPanel.GetChild(0).gameObject);
+            Destroy(bowParentGetVideoRewardPanel.GetChild(0).gameObject);
         }
         int countCNWA = GameController.instance.countWatchAdsBonus;
         switch (countCNWA) {
