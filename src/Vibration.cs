@@ -2,13 +2,19 @@ using UnityEngine;
 
 public static class Vibration {
 
+#if UNITY_ANDROID && !UNITY_EDITOR
 	public static AndroidJavaClass unityPlayer = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
 	public static AndroidJavaObject currentActivity =  unityPlayer.GetStatic<AndroidJavaObject>("currentActivity");
 	public static AndroidJavaObject vibrator = currentActivity.Call<AndroidJavaObject>("getSystemService", "vibrator");
+#else
+	public static AndroidJavaClass unityPlayer;
+	public static AndroidJavaObject currentActivity;
+	public static AndroidJavaObject vibrator;
+#endif
 
     public static void Vibrate() {
 		if (_isAndroid()) {
-            vibrator.Call("vibrate");	
+            Handheld.Vibrate();
 		}else{
 			Handheld.Vibrate();
 		}
@@ -41,7 +47,7 @@ public static class Vibration {
     } 
  
     private static bool _isAndroid() {
-    	#if UNITY_ANDROID
+    	#if UNITY_ANDROID && !UNITY_EDITOR
     		return true;
     	#else
     		return false;

@@ -123,6 +123,7 @@ namespace LormeTix.AdNetwork
 
         private void InterstitialAd_OnAdClosed(object sender, EventArgs e)
         {
+            interstitialAd.Destroy();
             AdmobRequestInterstitial();
             isInterDone = true;
         }

@@ -113,6 +113,7 @@ namespace LormeTix.CrossPromotion
                     {
                         Debug.Log(result);
                         JSONArray jNodes = JSON.Parse(result) as JSONArray;
+                        allAppData.Clear();
                         foreach (JSONNode jNode in jNodes)
                         {
                             AppData jNodeAppdata = new AppData(jNode);
@@ -124,7 +125,7 @@ namespace LormeTix.CrossPromotion
 
                         foreach (AppData jNodeAppData in allAppData)
                         {
-                            if (myAppData.IsPromote(jNodeAppData.packageName))
+                            if (myAppData != null && myAppData.IsPromote(jNodeAppData.packageName))
                             {
                                 if (!promotionAppData.Contains(jNodeAppData))
                                     promotionAppData.Add(jNodeAppData);

@@ -50,6 +50,8 @@ namespace LormeTix.CrossPromotion
             {
                 StartCoroutine(loadFileFromURL(url, (x) =>
                 {
+                    if (!string.IsNullOrEmpty(x.error) || x.bytes.Length == 0)
+                        return;
                     System.IO.File.WriteAllBytes(fileurl, x.bytes);
 
                     if (callback != null)

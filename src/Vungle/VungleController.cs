@@ -50,6 +50,8 @@ namespace LormeTix.AdNetwork
                         if (onRewardedComplete != null)
                             onRewardedComplete.Invoke();
                     }
+                    else if (onRewardClose != null)
+                        onRewardClose.Invoke();
                 }
             };
 
@@ -64,23 +66,29 @@ namespace LormeTix.AdNetwork
 
         public override bool ShowBanner()
         {
+            if (!Vungle.isAdvertAvailable(bannerid))
+                return false;
             Vungle.playAd(bannerid);
-            return Vungle.isAdvertAvailable(bannerid);
+            return true;
         }
 
         public override bool ShowIntersitial(UnityEvent onCloseEvent)
         {
             onIntersitialClose = onCloseEvent;
+            if (!Vungle.isAdvertAvailable(intersitialid))
+                return false;
             Vungle.playAd(intersitialid);
-            return Vungle.isAdvertAvailable(intersitialid);
+            return true;
         }
 
         public override bool ShowRewarded(UnityEvent onCompletedEvent, UnityEvent onCloseEvent)
         {
             onRewardedComplete = onCompletedEvent;
-            onRewardClose = onCompletedEvent;
+            onRewardClose = onCloseEvent;
+            if (!Vungle.isAdvertAvailable(rewardedid))
+                return false;
             Vungle.playAd(rewardedid);
-            return Vungle.isAdvertAvailable(rewardedid);
+            return true;
         }
 
         void OnApplicationPause(bool pauseStatus)

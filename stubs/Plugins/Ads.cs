@@ -31,6 +31,7 @@ namespace GoogleMobileAds.Api
         public InterstitialAd(string id) { this.id = id; }
         public void LoadAd(AdRequest r) => loaded = true;
         public bool IsLoaded() => loaded;
+        public void Destroy() { loaded = false; OnAdClosed = null; }
         public void Show()
         {
             loaded = false;
