@@ -36,6 +36,7 @@ namespace Play
         public static string Press(string target, string arg)
         {
             int dot = target.LastIndexOf('.');
+            if (dot < 0) throw new ArgumentException("press takes Type.Method, not " + target);
             string typeName = target.Substring(0, dot), methodName = target.Substring(dot + 1);
             Type type = typeof(GameController).Assembly.GetTypes().FirstOrDefault(t => t.Name == typeName)
                 ?? throw new ArgumentException("no type " + typeName);
@@ -65,11 +66,12 @@ namespace Play
             return "";
         }
 
-        // Why a player can't tap the button: it or a parent is not shown, its image takes no touch, or an image covers it.
+        // Why a player can't tap the button: it or a parent is not shown, it is not interactable, its image takes no touch, or an image covers it.
         static string Refusal(Scenes.Tap t)
         {
             GameObject g = t.button.gameObject;
             if (!g.activeInHierarchy) return "not shown";
+            if (!t.button.interactable) return "not interactable";
             if (g.GetComponent<Graphic>() is Graphic i && !i.raycastTarget || g.GetComponent<Spine.Unity.SkeletonGraphic>() is Spine.Unity.SkeletonGraphic s && !s.raycastTarget)
                 return "greyed out";
             if (t.cover != null && t.cover.activeInHierarchy) return "covered by " + t.cover.name;
