@@ -20,7 +20,7 @@ namespace Game.Tests
             Assert.True(Manager.instance.player2.isShield);
             Player.Do(Player.AimAt(Manager.instance.player2, Manager.instance.player1.bodyPart[1].transform.position + Vector3.down), "wait 1");
             Assert.True(Manager.instance.player1.curHp < Manager.instance.player1.hp);
-            while (UIManager.instance.mode2PlayerPanel.GetComponent<Mode2PlayerController>().timePlayCurMode2Player < 31) Player.Do("wait 1");
+            for (int i = 0; i < 40 && UIManager.instance.mode2PlayerPanel.GetComponent<Mode2PlayerController>().timePlayCurMode2Player < 31; i++) Player.Do("wait 1");
             Assert.True(Manager.instance.barrier.gameObject.activeSelf);
             for (int i = 0; i < 70 && !UIManager.instance.endgamePvPPanel.activeSelf; i++) Player.Do("wait 1");
             Assert.Equal(StateGame.EndGame, GameController.instance.stateGame);
