@@ -131,7 +131,7 @@ namespace LormeTix.AdNetwork
                 bannerAdFAN.Show(AdPosition.TOP);
                 return true;
             }
-            return true;
+            return false;
         }
     }
 }
