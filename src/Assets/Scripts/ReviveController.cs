@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using LormeTix.Bridge;
-using Stores;
 using UnityEngine.Events;
 using LormeTix.CrossPromotion;
 
