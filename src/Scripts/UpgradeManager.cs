@@ -21,7 +21,7 @@ public class UpgradeManager : MonoBehaviour {
 	void Start () 
 	{
 		bowPiece = new int[GameController.instance.bows.Length];
-		outfitLevel =PlayerPrefsX.GetIntArray("OutfitLevel"); ;
+		outfitLevel =PlayerPrefsX.GetIntArray("OutfitLevel");
 		if (outfitLevel.Length < GameController.instance.outfitOfPlayers.Length)
 		{
 			System.Array.Resize(ref outfitLevel, GameController.instance.outfitOfPlayers.Length);

@@ -15,7 +15,7 @@ public class LoadingManager : MonoBehaviour
         //Giữ cho tỉ lệ màn hình không quá lớn
         if (Screen.currentResolution.width > 1280)
         {
-            float aspetcRatio = (float)Screen.width / (float)Screen.height;
+            float aspetcRatio = (float)Screen.width / Screen.height;
             Screen.SetResolution(Mathf.RoundToInt(720f * aspetcRatio), 720, true);
         }
 

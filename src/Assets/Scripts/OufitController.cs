@@ -67,7 +67,7 @@ public class OufitController : MonoBehaviour
     {
         for (int i = 0; i < outfitParts.Count; i++)
         {
-            if((int)outfitParts[i].bodyPart_StickMan == 0 && outfitParts[i].bodyPart.GetComponent<Rigidbody2D>())
+            if(outfitParts[i].bodyPart_StickMan == BodyPart_StickMan.Head && outfitParts[i].bodyPart.GetComponent<Rigidbody2D>())
             {
                 stickMan.GetComponent<StickMan>().helmet = outfitParts[i].bodyPart.gameObject;
                 outfitParts[i].bodyPart.GetComponent<Helmet>().stickMan = stickMan.GetComponent<StickMan>();

@@ -90,42 +90,42 @@ public class PoolRewardGold : MonoBehaviour
         else if (this._length < 7)
         {
             donvi = "K";
-            this.score_float = _score / (ulong)Math.Pow((double)10, 3);
+            this.score_float = _score / (ulong)Math.Pow(10, 3);
         }
         else if (_length < 10)
         {
             donvi = "M";
-            score_float = _score / (ulong)Math.Pow((double)10, 6);
+            score_float = _score / (ulong)Math.Pow(10, 6);
         }
         else if (_length < 13)
         {
             donvi = "B";
-            score_float = _score / (ulong)Math.Pow((double)10, 9);
+            score_float = _score / (ulong)Math.Pow(10, 9);
         }
         else if (_length < 16)
         {
             donvi = "T";
-            score_float = (decimal)_score / (ulong)Math.Pow((double)10, 12);
+            score_float = (decimal)_score / (ulong)Math.Pow(10, 12);
         }
         else if (_length < 19)
         {
             donvi = "G";
-            score_float = _score / (ulong)Math.Pow((double)10, 15);
+            score_float = _score / (ulong)Math.Pow(10, 15);
         }
         else if (_length < 22)
         {
             donvi = "aa";
-            score_float = _score / (ulong)Math.Pow((double)10, 18);
+            score_float = _score / (ulong)Math.Pow(10, 18);
         }
         else if (_length < 25)
         {
             donvi = "ab";
-            score_float = _score / (decimal)Math.Pow((double)10, 21);
+            score_float = _score / (decimal)Math.Pow(10, 21);
         }
         else if (_length < 28)
         {
             donvi = "ac";
-            score_float = _score / (decimal)Math.Pow((double)10, 24);
+            score_float = _score / (decimal)Math.Pow(10, 24);
         }
 
         label.text = "+" + (Math.Round(score_float, 3) + donvi);

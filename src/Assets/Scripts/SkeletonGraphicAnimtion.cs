@@ -168,7 +168,7 @@ public class SkeletonGraphicAnimtion : MonoBehaviour
         }
         else
         {
-            _idOutfit = "set" + idOutfit; ;
+            _idOutfit = "set" + idOutfit;
         }
 
         if (idBow.Contains("V"))

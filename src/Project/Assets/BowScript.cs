@@ -1198,7 +1198,7 @@ public class BowScript : MonoBehaviour
         {
             if(isShot)
             {
-                float percentShootSuccess = Mathf.Clamp(0.09f*Mathf.Pow(1.08f, (float)GameController.instance.level), 0.1f, 0.7f);
+                float percentShootSuccess = Mathf.Clamp(0.09f*Mathf.Pow(1.08f, GameController.instance.level), 0.1f, 0.7f);
                 float temp = Random.Range(0.0f, 1.0f);
                 if(temp < percentShootSuccess)
                 {

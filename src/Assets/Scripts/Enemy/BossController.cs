@@ -66,7 +66,7 @@ public class BossController : StickMan
                     isCountFire = true;
                     isFiring = false;
                     curTime = 0;
-                    waitTime = Mathf.Clamp(0.1f + 0.5f * Mathf.Pow(0.99f, (float)(GameController.instance.level - 1)), 0.2f, 0.6f);
+                    waitTime = Mathf.Clamp(0.1f + 0.5f * Mathf.Pow(0.99f, GameController.instance.level - 1), 0.2f, 0.6f);
                     rdAngleFire = bow.angleAutoFire * Mathf.Rad2Deg;
                     rdForceFire = bow.forceAutoFire;
                     angleFire = bow.BowShaft.transform.localRotation.eulerAngles.z;
@@ -109,11 +109,11 @@ public class BossController : StickMan
                             float percent = 0;
                             if (GameController.instance.level < 20)
                             {
-                                percent = Mathf.Clamp(0.02f * Mathf.Pow(1.08f, (float)GameController.instance.level), 0.02f, 0.3f);
+                                percent = Mathf.Clamp(0.02f * Mathf.Pow(1.08f, GameController.instance.level), 0.02f, 0.3f);
                             }
                             else
                             {
-                                percent = Mathf.Clamp(0.02f + 0.1f * Mathf.Pow(1.008f, (float)GameController.instance.level), 0.12f, 0.3f);
+                                percent = Mathf.Clamp(0.02f + 0.1f * Mathf.Pow(1.008f, GameController.instance.level), 0.12f, 0.3f);
                             }
                             if (Manager.instance.isRevive)
                             {

@@ -3581,8 +3581,7 @@ public class UIManager : MonoBehaviour {
         if (bowParentGetVideoRewardPanel.childCount > 0) {
             Destroy(bowParentGetVideoRewardPanel.GetChild(0).gameObject);
         }
-        int countCNWA = GameController.instance.countWatchAdsBonus;
-        switch (countCNWA) {
+        switch (GameController.instance.countWatchAdsBonus) {
             case 0:
                 coin1GetVideoRewardPanel.SetActive(true);
                 shieldGetVideoRewardPanel.SetActive(false);
