@@ -10,12 +10,10 @@ namespace LormeTix.CrossPromotion
         //parse text from url
         public void GetText(string url, System.Action<string> callback)
         {
-            string result = string.Empty;
             StartCoroutine(loadFileFromURL(url, (x) =>
             {
-                result = x.text;
                 if (callback != null)
-                    callback(result);
+                    callback(x.text);
             }));
         }
 
