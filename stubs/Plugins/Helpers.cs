@@ -1,6 +1,6 @@
 // Stand-ins for small outside helpers: PlayerPrefsX (int arrays in PlayerPrefs), CodeStage's ObscuredPrefs
 // (kept in PlayerPrefs under its own keys), the ObjectPool extensions Spawn/Recycle (a pool of inactive
-// clones), NGUI's UILabel, and the namespaces Facebook.Unity and Stores that a script names.
+// clones), NGUI's UILabel, and the namespace Facebook.Unity that a script names.
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
@@ -85,9 +85,4 @@ namespace CodeStage.AntiCheat.ObscuredTypes
 namespace Facebook.Unity
 {
     public static class FB { }
-}
-
-namespace Stores
-{
-    public static class StoreNames { }
 }
