@@ -3,6 +3,7 @@
 using System;
 using System.IO;
 using System.Net.Http;
+using System.Threading;
 using System.Threading.Tasks;
 
 namespace UnityEngine
@@ -18,7 +19,7 @@ namespace UnityEngine
             this.url = url;
             string local = Map(url);
             task = local != null ? Task.Run(() => File.ReadAllBytes(local)) : client.GetByteArrayAsync(url);
-            try { task.Wait(TimeSpan.FromMilliseconds(50)); } catch (AggregateException) { }
+            try { task.Wait(local != null ? Timeout.InfiniteTimeSpan : TimeSpan.FromMilliseconds(50)); } catch (AggregateException) { }
         }
 
         static string Map(string url)
